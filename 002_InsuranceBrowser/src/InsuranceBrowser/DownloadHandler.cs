@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 using WeifenLuo.WinFormsUI.Docking;
-using WinFormUI.CompSelect;
 using InsuranceHelper;
 using CefSharp;
 using CefSharp.WinForms;

@@ -1,7 +1,5 @@
 using System;
 using System.Text;
-using InsuranceHelper.Model;
-using InsuranceHelper.ViewMode;
 using System.Net.Http;
 using Newtonsoft.Json;
 using InsuranceHelper;

@@ -305,6 +305,7 @@ namespace InsuranceBrowser
             // 
             this.dockPanel.AllowEndUserDocking = false;
             this.dockPanel.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.dockPanel.DocumentStyle = WeifenLuo.WinFormsUI.Docking.DocumentStyle.DockingMdi;
             this.dockPanel.DockBackColor = System.Drawing.Color.White;
             this.dockPanel.Location = new System.Drawing.Point(2, 2);
             this.dockPanel.Name = "dockPanel";

@@ -16,7 +16,7 @@ using System;
 
 namespace InsuranceBrowser
 {
-    public partial class TaskForm : ALSAVIA.WinFormUI.ZForm
+    public partial class TaskForm : ZXCL.WinFormUI.ZForm
     {
         /// <summary>
         /// One pending quote task. Its position in taskInfoList matches its table row index.

@@ -3,7 +3,7 @@ using System.Windows.Forms;
 
 namespace InsuranceBrowser
 {
-    public partial class ValidateCodeForm : ALSAVIA.WinFormUI.ZForm
+    public partial class ValidateCodeForm : ZXCL.WinFormUI.ZForm
     {
         /// <summary>
         /// When set by the constructor, these bytes are shown once instead of calling Method on

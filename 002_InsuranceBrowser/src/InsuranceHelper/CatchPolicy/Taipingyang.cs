@@ -1,7 +1,6 @@
 using HtmlAgilityPack;
 using InsuranceHelper.CatchPolicy;
 using InsuranceHelper.Database;
-using InsuranceHelper.Ocr;
 using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;
@@ -11,7 +10,7 @@ using System.Net.Http;
 using System.Text;
 using System.Windows.Forms;
 using XPTable.Models;
-using ALSAVIA.WinFormUI;
+using ZXCL.WinFormUI;
 
 namespace InsuranceHelper.CatchPolicy
 {
@@ -281,7 +280,7 @@ namespace InsuranceHelper.CatchPolicy
 
         private void CbDepartment_SelectedIndexChanged(object sender, EventArgs e)
         {
-            ALSAVIA.WinFormUI.ZComboBox comboBox = sender as ALSAVIA.WinFormUI.ZComboBox;
+            ZXCL.WinFormUI.ZComboBox comboBox = sender as ZXCL.WinFormUI.ZComboBox;
             if (loginAfter())
             {
                 if (comboBox.SelectedIndex > -1)
