@@ -23,6 +23,10 @@ namespace IEToolBar
 
         private bool isRun;
 
+        private SubmitWin sub;
+
+        private Select selectWin;
+
         private IContainer components = null;
 
         private ToolStrip panelTop;
@@ -221,6 +225,13 @@ namespace IEToolBar
                 {
                 }
             }
+        }
+
+        private void BandObject_Load(object sender, EventArgs e)
+        {
+            this.isRun = true;
+            this.Explorer.DocumentComplete += this.explorer_Complete;
+            this.onInitData();
         }
 
         private void checkData()

@@ -44,13 +44,18 @@ namespace csExWB
         public bool IsBusy => PageIsLoading;
         public string LocationUrl => PageAddress;
         public string DocumentTitle => PageTitle;
+        /// <summary>The status line: the link under the mouse.</summary>
+        public string StatusText { get; private set; } = "";
         public HTMLDocument Document => PageDocument;
 
         protected override void OnPageTitleChanged(string title) =>
             TitleChange?.Invoke(this, new TitleChangeEventArgs(title));
 
-        protected override void OnPageStatusText(string text) =>
+        protected override void OnPageStatusText(string text)
+        {
+            StatusText = text;
             StatusTextChange?.Invoke(this, new StatusTextChangeEventArgs(text));
+        }
 
         protected override void OnPageLoaded(HTMLDocument document)
         {

@@ -573,7 +573,8 @@ namespace ZXCL.WinFormUI
         {
             if (popup == null)
             {
-                calendar = new MonthCalendar { MaxSelectionCount = 1 };
+                calendar = new MonthCalendar { MaxSelectionCount = 1, Font = Font };
+                calendar.Size = calendar.SingleMonthSize;
                 calendar.DateSelected += (s, e) =>
                 {
                     box.Text = e.Start.ToString(format);
