@@ -225,6 +225,9 @@ namespace InsuranceBrowser
             if (doc == null)
                 throw new InvalidOperationException("页面尚未加载完成");
 
+            // TaskForm passes only the folder when the company has no quote script.
+            if (!File.Exists(path))
+                throw new FileNotFoundException("没有找到报价脚本 " + path);
             string code = File.ReadAllText(path);
             attachExtension(doc);
             extension.Price = null;
