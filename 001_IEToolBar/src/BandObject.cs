@@ -122,15 +122,16 @@ namespace IETollBar
 
         public virtual void GetBandInfo(uint dwBandID, uint dwViewMode, ref DESKBANDINFO pdbi)
         {
+            int height = this.ContentHeight();
             if ((pdbi.dwMask & DESKBANDINFO.DBIM_MINSIZE) != 0)
             {
                 pdbi.ptMinSize.x = this.MinimumSize.Width;
-                pdbi.ptMinSize.y = this.Height;
+                pdbi.ptMinSize.y = height;
             }
             if ((pdbi.dwMask & DESKBANDINFO.DBIM_MAXSIZE) != 0)
             {
                 pdbi.ptMaxSize.x = -1;
-                pdbi.ptMaxSize.y = this.Height;
+                pdbi.ptMaxSize.y = height;
             }
             if ((pdbi.dwMask & DESKBANDINFO.DBIM_INTEGRAL) != 0)
             {
@@ -140,7 +141,7 @@ namespace IETollBar
             if ((pdbi.dwMask & DESKBANDINFO.DBIM_ACTUAL) != 0)
             {
                 pdbi.ptActual.x = this.Width;
-                pdbi.ptActual.y = this.Height;
+                pdbi.ptActual.y = height;
             }
             if ((pdbi.dwMask & DESKBANDINFO.DBIM_TITLE) != 0)
             {
@@ -152,6 +153,17 @@ namespace IETollBar
             }
             // No own colour: the host paints the band's background.
             pdbi.dwMask &= ~DESKBANDINFO.DBIM_BKCOLOR;
+        }
+
+        // The band is as tall as its controls reach (the design size leaves room below them).
+        private int ContentHeight()
+        {
+            int bottom = 0;
+            foreach (Control control in this.Controls)
+            {
+                bottom = Math.Max(bottom, control.Bottom);
+            }
+            return bottom > 0 ? bottom : this.Height;
         }
 
         public virtual int UIActivateIO(int fActivate, ref MSG msg)
