@@ -45,7 +45,7 @@ namespace ZXCL.WinFormUI
             SetStyle(ControlStyles.UserPaint | ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.ResizeRedraw, true);
             // the caption is painted here, so the system frame stays off
             FormBorderStyle = FormBorderStyle.None;
-            base.Padding = new Padding(1, CaptionHeight, 1, 1);
+            Padding = new Padding(1, CaptionHeight, 1, 1);
         }
 
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
@@ -89,13 +89,6 @@ namespace ZXCL.WinFormUI
         {
             get { return showIconOnCaption; }
             set { showIconOnCaption = value; Invalidate(); }
-        }
-
-        /// <summary>The top padding never shrinks below the caption, so docked children stay under it.</summary>
-        public new Padding Padding
-        {
-            get { return base.Padding; }
-            set { base.Padding = new Padding(value.Left, Math.Max(value.Top, CaptionHeight), value.Right, value.Bottom); }
         }
 
         private Rectangle CaptionRect
@@ -314,6 +307,18 @@ namespace ZXCL.WinFormUI
         {
             WindowState = WindowState == FormWindowState.Maximized ? FormWindowState.Normal : FormWindowState.Maximized;
             Invalidate();
+        }
+
+        protected override void OnPaddingChanged(EventArgs e)
+        {
+            // the top padding never shrinks below the caption (designer values and auto-scaling alike)
+            Padding p = base.Padding;
+            if (p.Top < CaptionHeight)
+            {
+                base.Padding = new Padding(p.Left, CaptionHeight, p.Right, p.Bottom);
+                return;
+            }
+            base.OnPaddingChanged(e);
         }
 
         protected override void OnTextChanged(EventArgs e)

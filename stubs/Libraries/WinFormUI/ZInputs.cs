@@ -494,16 +494,12 @@ namespace ZXCL.WinFormUI
             get { return format; }
             set
             {
-                string next = string.IsNullOrEmpty(value) ? "yyyy-MM-dd" : value;
                 DateTime date;
-                if (TryGetDate(out date))
+                bool hadDate = TryGetDate(out date);
+                format = string.IsNullOrEmpty(value) ? "yyyy-MM-dd" : value;
+                if (hadDate)
                 {
-                    format = next;
                     box.Text = date.ToString(format);
-                }
-                else
-                {
-                    format = next;
                 }
             }
         }
@@ -523,6 +519,7 @@ namespace ZXCL.WinFormUI
             set
             {
                 box.ReadOnly = !value;
+                // a read-only TextBox turns grey; the picker keeps its white face
                 box.BackColor = Color.White;
             }
         }
@@ -573,16 +570,18 @@ namespace ZXCL.WinFormUI
         {
             if (popup == null)
             {
-                calendar = new MonthCalendar { MaxSelectionCount = 1, Font = Font };
-                calendar.Size = calendar.SingleMonthSize;
+                // Mono's MonthCalendar leaves the day grid blank at small sizes of some fonts (DejaVu below 11pt)
+                calendar = new MonthCalendar { MaxSelectionCount = 1, Font = new Font(Font.FontFamily, Math.Max(Font.SizeInPoints, 11f)) };
                 calendar.DateSelected += (s, e) =>
                 {
                     box.Text = e.Start.ToString(format);
                     popup.Close();
                     box.Focus();
                 };
+                calendar.Size = calendar.PreferredSize;
                 var host = new ToolStripControlHost(calendar) { Margin = Padding.Empty, Padding = Padding.Empty, AutoSize = false, Size = calendar.Size };
-                popup = new ToolStripDropDown { Padding = Padding.Empty };
+                // Mono's drop-down does not grow to its content
+                popup = new ToolStripDropDown { Padding = Padding.Empty, AutoSize = false, Size = new Size(calendar.Width + 2, calendar.Height + 2) };
                 popup.Items.Add(host);
             }
             DateTime date;
