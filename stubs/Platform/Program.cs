@@ -14,6 +14,8 @@ namespace Platform
         /// <summary>The data file; changes (accounts) are made under Sync.</summary>
         public static JObject Data;
         public static readonly object Sync = new object();
+        /// <summary>libgdiplus draws text from one thread at a time: two at once crash the process (seen in pango).</summary>
+        public static readonly object Drawing = new object();
 
         static int Main(string[] args)
         {

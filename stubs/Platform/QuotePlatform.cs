@@ -117,6 +117,7 @@ namespace Platform
             JToken photo = task["photos"][no];
             int w = (int?)photo["width"] ?? 800, h = (int?)photo["height"] ?? 600;
             byte[] png;
+            lock (Program.Drawing)
             using (var bmp = new Bitmap(w, h))
             {
                 using (var g = Graphics.FromImage(bmp))

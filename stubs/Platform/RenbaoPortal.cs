@@ -1,4 +1,4 @@
-// Stands in for the Renbao (PICC) agent portal the catch centre signs in to: captcha, sign-in, department, policy list and detail.
+// Stands in for the Renbao (PICC) agent portal the catch centre signs in to: captcha, sign-in, department, policy list and detail, quote page.
 using System;
 using System.Collections.Specialized;
 using System.Drawing;
@@ -34,12 +34,7 @@ namespace Platform
             {
                 case "":
                 case "login.html":
-                    Web.Html(ctx, "中国人保 代理人平台 - 登录",
-                        "<h1>中国人保 代理人平台</h1>\n<form method=\"post\" action=\"login.do\">\n"
-                        + "<label>用户名</label><input type=\"text\" id=\"username\" name=\"username\">\n"
-                        + "<label>密码</label><input type=\"password\" id=\"password\" name=\"password\">\n"
-                        + "<label>验证码</label><input type=\"text\" id=\"captcha\" name=\"captcha\"><img src=\"captcha.do\" alt=\"验证码\">\n"
-                        + "<input type=\"submit\" value=\"登录\">\n</form>");
+                    LoginPage(ctx, null);
                     return;
                 case "captcha.do":
                     Captcha(ctx, s);
@@ -49,12 +44,29 @@ namespace Platform
                     Web.Send(ctx, 200, "text/plain", lastCaptcha);
                     return;
                 case "login.do":
-                    Json(ctx, Login(ctx, s, Web.Form(ctx)));
+                    var login = Web.Form(ctx);
+                    JObject answer = Login(ctx, s, login);
+                    // The page's form goes on to the quote page; the catch centre reads the JSON.
+                    if (login["page"] == null)
+                        Json(ctx, answer);
+                    else if ((bool)answer["success"])
+                        Web.Redirect(ctx, "quote.html");
+                    else
+                        LoginPage(ctx, (string)answer["msg"]);
                     return;
                 case "logout.do":
                     sessions.End(ctx);
                     Json(ctx, new JObject { ["success"] = true });
                     return;
+            }
+            if (page == "quote.html")
+            {
+                if (s == null || s.Account == null)
+                    Web.Redirect(ctx, "login.html");
+                else
+                    Web.Html(ctx, "中国人保 代理人平台 - 车险报价", "<h1>中国人保 代理人平台</h1>\n<p>当前用户: " + Web.Enc((string)s.Account["name"]) + "</p>\n"
+                        + Quotes.Body("rb", (JObject)Data["quote"], Web.Query(ctx)));
+                return;
             }
             NameValueCollection form = Web.Form(ctx);
             if (s == null || s.Account == null)
@@ -81,6 +93,17 @@ namespace Platform
                 Web.Send(ctx, 404, "text/plain", "人保平台没有 " + page);
         }
 
+        static void LoginPage(HttpListenerContext ctx, string error)
+        {
+            Web.Html(ctx, "中国人保 代理人平台 - 登录",
+                "<h1>中国人保 代理人平台</h1>\n" + (error == null ? "" : "<p class=\"error\">" + Web.Enc(error) + "</p>\n")
+                + "<form method=\"post\" action=\"login.do\">\n<input type=\"hidden\" name=\"page\" value=\"1\">\n"
+                + "<label>用户名</label><input type=\"text\" id=\"username\" name=\"username\">\n"
+                + "<label>密码</label><input type=\"password\" id=\"password\" name=\"password\">\n"
+                + "<label>验证码</label><input type=\"text\" id=\"captcha\" name=\"captcha\"><img src=\"captcha.do\" alt=\"验证码\">\n"
+                + "<input type=\"submit\" value=\"登录\">\n</form>");
+        }
+
         static JObject Fail(string code, string msg)
         {
             return new JObject { ["success"] = false, ["code"] = code, ["msg"] = msg };
@@ -105,6 +128,7 @@ namespace Platform
             s.Captcha = lastCaptcha = code;
             Program.Log("人保 验证码 " + code);
             byte[] png;
+            lock (Program.Drawing)
             using (var bmp = new Bitmap(100, 36))
             {
                 using (var g = Graphics.FromImage(bmp))

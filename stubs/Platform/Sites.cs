@@ -1,4 +1,4 @@
-// Stands in for the insurers' own web sites (login page, policy page, co-insurance page) under /site/<clientCode>/.
+// Stands in for the insurers' own web sites (login page, policy page, co-insurance page, quote page) under /site/<clientCode>/.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -77,7 +77,7 @@ namespace Platform
                 var sb = new StringBuilder();
                 sb.Append(Header(name, signedIn));
                 sb.Append("<h2>保单信息</h2>\n<form id=\"policyForm\">\n").Append(Block(policy, "")).Append("</form>\n");
-                sb.Append(Links(policies));
+                sb.Append(Links(policies, site));
                 Web.Html(ctx, name + " - 保单 " + policy["baoDanNo"], sb.ToString());
             }
             else if (page == "gongbao.html")
@@ -88,16 +88,18 @@ namespace Platform
                     .FirstOrDefault(g => g.sy != null && g.jq != null);
                 if (pair == null)
                 {
-                    Web.Html(ctx, name + " - 共保", Header(name, signedIn) + "<p>没有同一车牌的商业与交强保单</p>\n" + Links(policies));
+                    Web.Html(ctx, name + " - 共保", Header(name, signedIn) + "<p>没有同一车牌的商业与交强保单</p>\n" + Links(policies, site));
                     return;
                 }
                 var sb = new StringBuilder();
                 sb.Append(Header(name, signedIn));
                 sb.Append("<h2>共保保单: 商业险与交强险</h2>\n<form id=\"policyForm\">\n<fieldset><legend>商业险</legend>\n").Append(Block(pair.sy, "_0"))
                     .Append("</fieldset>\n<fieldset><legend>交强险</legend>\n").Append(Block(pair.jq, "_1")).Append("</fieldset>\n</form>\n");
-                sb.Append(Links(policies));
+                sb.Append(Links(policies, site));
                 Web.Html(ctx, name + " - 共保 " + pair.sy["carNo"], sb.ToString());
             }
+            else if (page == "quote.html" && site["quote"] is JObject rates)
+                Web.Html(ctx, name + " - 车险报价", Header(name, signedIn) + Quotes.Body(code, rates, Web.Query(ctx)) + Links(policies, site));
             else
                 Web.Send(ctx, 404, "text/plain", name + " 没有 " + page);
         }
@@ -135,13 +137,16 @@ namespace Platform
         }
 
         // The list names no cover type, so a single policy page speaks only of its own.
-        static string Links(List<JObject> policies)
+        static string Links(List<JObject> policies, JObject site)
         {
             var sb = new StringBuilder("<h3>保单列表</h3>\n<ul>\n");
             foreach (JObject p in policies)
                 sb.Append("<li><a href=\"policy.html?no=" + Uri.EscapeDataString((string)p["baoDanNo"]) + "\">" + Web.Enc((string)p["baoDanNo"])
                     + " " + Web.Enc((string)p["carNo"]) + "</a></li>\n");
-            sb.Append("<li><a href=\"gongbao.html\">共保保单</a></li>\n</ul>");
+            sb.Append("<li><a href=\"gongbao.html\">共保保单</a></li>\n");
+            if (site["quote"] != null)
+                sb.Append("<li><a href=\"quote.html\">车险报价</a></li>\n");
+            sb.Append("</ul>");
             return sb.ToString();
         }
     }

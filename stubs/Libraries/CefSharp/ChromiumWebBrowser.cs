@@ -14,8 +14,9 @@ using Stubs.Page;
 namespace CefSharp.WinForms
 {
     /// <summary>
-    /// A Chromium tab without Chromium: the page engine loads and paints the page; page script reaches
-    /// the objects given to RegisterJsObject through links, buttons and the scripts the host runs.
+    /// A Chromium tab without Chromium: the page engine loads and paints the page and runs its script
+    /// (links, buttons, the scripts the host runs) on a thread of its own, as CEF's renderer does;
+    /// page script reaches the objects given to RegisterJsObject.
     /// </summary>
     public class ChromiumWebBrowser : PageView, IWebBrowser
     {
@@ -23,6 +24,9 @@ namespace CefSharp.WinForms
         private readonly BrowserHost _browser;
         private string _requested;
         private static int _downloadId;
+        private readonly object _queueLock = new object();
+        private Task _scriptQueue = Task.FromResult(0);
+        private HTMLDocument _blank;
 
         public ChromiumWebBrowser(string address)
         {
@@ -80,32 +84,39 @@ namespace CefSharp.WinForms
         protected override void OnPageLoadFailed(string url, string errorText) =>
             LoadError?.Invoke(this, new LoadErrorEventArgs(_browser, errorText, url));
 
-        protected override bool IsHostObject(string name)
-        {
-            lock (_bound) return _bound.ContainsKey(name);
-        }
-
-        // Bound objects are called off the UI thread, as CEF does.
-        protected override void RunHostCall(ScriptCall call)
-        {
-            Task.Run(() =>
+        protected override PageScript CreatePageScript(HTMLDocument document) =>
+            new PageScript(document, false, () =>
             {
-                try
-                {
-                    Invoke(call);
-                }
-                catch (Exception e)
-                {
-                    Console.Error.WriteLine("ChromiumWebBrowser: " + call + ": " + e);
-                }
+                lock (_bound) return _bound.Select(b => new KeyValuePair<string, object>(b.Key, b.Value.Key)).ToList();
             });
+
+        // Page script runs in order, off the UI thread (bound objects are called there too, as CEF does).
+        protected override void RunInPage(Action work) => Enqueue(() => { work(); return 0; });
+
+        // Until the first page arrives scripts run in the initial blank page, which has the bound objects already (as in CEF).
+        private HTMLDocument ScriptDocument()
+        {
+            var doc = PageDocument;
+            if (doc != null) return doc;
+            lock (_queueLock)
+            {
+                if (_blank == null)
+                {
+                    _blank = new HTMLDocument("about:blank", "<html><head></head><body></body></html>");
+                    _blank.Script = CreatePageScript(_blank);
+                }
+                return _blank;
+            }
         }
 
-        private object Invoke(ScriptCall call)
+        private Task<T> Enqueue<T>(Func<T> work)
         {
-            KeyValuePair<object, bool> b;
-            lock (_bound) b = _bound[call.ObjectName];
-            return call.InvokeOn(b.Key, b.Value ? NameRule.CamelCase : NameRule.Exact);
+            lock (_queueLock)
+            {
+                var next = _scriptQueue.ContinueWith(_ => work(), TaskScheduler.Default);
+                _scriptQueue = next;
+                return next;
+            }
         }
 
         protected override string FooterText
@@ -124,26 +135,21 @@ namespace CefSharp.WinForms
 
         #region scripts
 
+        /// <summary>Runs the script in the page; the response holds its completion value or the error.</summary>
         internal Task<JavascriptResponse> RunScript(string script, TimeSpan? timeout)
         {
             lock (ExecutedScripts) ExecutedScripts.Add(script);
             RunOnUi(Invalidate);
-            var calls = ScriptCall.FindAll(script, IsHostObject);
-            var work = Task.Run(() =>
+            var work = Enqueue(() =>
             {
-                var resp = new JavascriptResponse { Success = true };
-                foreach (var c in calls)
+                try
                 {
-                    try
-                    {
-                        resp.Result = Invoke(c);
-                    }
-                    catch (Exception e)
-                    {
-                        return new JavascriptResponse { Success = false, Message = e.Message };
-                    }
+                    return new JavascriptResponse { Success = true, Result = ScriptDocument().Script.Evaluate(script) };
                 }
-                return resp;
+                catch (Exception e)
+                {
+                    return new JavascriptResponse { Success = false, Message = "Uncaught " + PageScript.Describe(e) };
+                }
             });
             if (timeout == null) return work;
             return Task.WhenAny(work, Task.Delay(timeout.Value)).ContinueWith(t =>

@@ -35,7 +35,7 @@ namespace CefSharp
         private static ChromiumWebBrowser Control(IWebBrowser browser) =>
             browser as ChromiumWebBrowser ?? throw new ArgumentException("不是 ChromiumWebBrowser", nameof(browser));
 
-        /// <summary>Records the script and runs the calls of bound objects in it (no other script runs here).</summary>
+        /// <summary>Records the script and runs it in the page; an error in it goes nowhere, as in CEF.</summary>
         public static void ExecuteScriptAsync(this IWebBrowser browser, string script)
         {
             Control(browser).RunScript(script, null);

@@ -79,8 +79,6 @@ namespace SHDocVw
         }
 
         protected override void OnPageDownload(FetchResult download) => IEPage.SaveDownload(download);
-        protected override bool IsHostObject(string name) => IEPage.HasObject(PageDocument, name);
-        protected override void RunHostCall(ScriptCall call) => IEPage.Call(PageDocument, call);
 
         protected override void Dispose(bool disposing)
         {
@@ -150,23 +148,6 @@ namespace Stubs.Page
     /// <summary>What the IE-engine controls (WebBrowserClass, cEXWB) share beyond the page engine.</summary>
     internal static class IEPage
     {
-        // Page script reaches window.Name: an expando property on the page's window.
-        public static bool HasObject(HTMLDocument doc, string name) =>
-            doc != null && ((HTMLWindow2Class)doc.parentWindow).HasObject(name);
-
-        // IE calls the object on the UI thread; a failing call is a script error, not a crash.
-        public static void Call(HTMLDocument doc, ScriptCall call)
-        {
-            try
-            {
-                ((HTMLWindow2Class)doc.parentWindow).Call(call);
-            }
-            catch (Exception e)
-            {
-                Console.Error.WriteLine("脚本错误: " + call + ": " + e);
-            }
-        }
-
         public static List<KeyValuePair<string, string>> FormFields(object postData)
         {
             string body = postData is byte[] b ? Encoding.UTF8.GetString(b) : postData as string;

@@ -23,7 +23,7 @@ namespace csExWB
         public string Text { get; }
     }
 
-    /// <summary>An IE-engine browser control: page, history, and window expandos reachable from page links.</summary>
+    /// <summary>An IE-engine browser control: page, history, and page script that reaches the window's expandos.</summary>
     public class cEXWB : PageView
     {
         /// <summary>After each load (also after a failed one, whose error page is then shown).</summary>
@@ -67,7 +67,5 @@ namespace csExWB
             DocumentComplete?.Invoke(this, new UrlEventArgs(url));
 
         protected override void OnPageDownload(FetchResult download) => IEPage.SaveDownload(download);
-        protected override bool IsHostObject(string name) => IEPage.HasObject(PageDocument, name);
-        protected override void RunHostCall(ScriptCall call) => IEPage.Call(PageDocument, call);
     }
 }

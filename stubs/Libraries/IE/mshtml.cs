@@ -6,6 +6,7 @@ using System.Globalization;
 using System.Linq;
 using System.Net;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Runtime.InteropServices.Expando;
 using HtmlAgilityPack;
 using Stubs.Page;
@@ -62,8 +63,13 @@ namespace mshtml
         private readonly string _url;
         private readonly HTMLWindow2Class _window;
 
-        // Set by the control that shows the page: click() on an element acts like the user's click.
+        // Set by the control that shows the page: click() on an element acts like the user's click,
+        // scrollIntoView() brings it into view.
         internal Action<HtmlNode> ClickHandler;
+        internal Action<HtmlNode> ScrollHandler;
+        // Held while a script runs on the page.
+        internal readonly object Sync = new object();
+        private PageScript _script;
         // Raised after any change to the DOM, so the showing control repaints.
         internal event EventHandler Changed;
 
@@ -78,6 +84,13 @@ namespace mshtml
         internal void OnChanged()
         {
             Changed?.Invoke(this, EventArgs.Empty);
+        }
+
+        /// <summary>The page's script engine; IE's unless the showing control gives its own.</summary>
+        internal PageScript Script
+        {
+            get { lock (Sync) return _script ?? (_script = new PageScript(this, true, _window.HostObjects)); }
+            set { lock (Sync) _script = value; }
         }
 
         internal IHTMLElement Wrap(HtmlNode node)
@@ -170,7 +183,7 @@ namespace mshtml
         private readonly HTMLDocument _doc;
         private readonly Dictionary<string, ExpandoProperty> _props = new Dictionary<string, ExpandoProperty>();
 
-        /// <summary>Every script passed to execScript, in order (no script engine runs them).</summary>
+        /// <summary>Every script passed to execScript, in order.</summary>
         public List<string> Scripts { get; } = new List<string>();
 
         internal HTMLWindow2Class(HTMLDocument doc)
@@ -178,28 +191,25 @@ namespace mshtml
             _doc = doc;
         }
 
+        /// <summary>Runs the script in the page at once; a script error throws as IE's does (callers catch it).</summary>
         public object execScript(string code, string language = "JScript")
         {
             Scripts.Add(code);
-            if (ScriptCall.TryParse(code, out var call) && HasObject(call.ObjectName))
-                return Call(call);
-            return null;
+            try
+            {
+                _doc.Script.Evaluate(code);
+            }
+            catch (Exception e)
+            {
+                throw new COMException(PageScript.Describe(e), unchecked((int)0x80020101));
+            }
+            return null;    // IE's execScript gives no value back
         }
 
-        internal bool HasObject(string name)
+        /// <summary>The expando properties, which page script reaches as window.Name.</summary>
+        internal IEnumerable<KeyValuePair<string, object>> HostObjects()
         {
-            lock (_props) return _props.TryGetValue(name, out var p) && p.Value != null;
-        }
-
-        /// <summary>Calls a method of the object stored under the call's name, as page script would.</summary>
-        internal object Call(ScriptCall call)
-        {
-            ExpandoProperty p;
-            lock (_props) _props.TryGetValue(call.ObjectName, out p);
-            var target = p?.Value;
-            if (target == null)
-                throw new InvalidOperationException("window." + call.ObjectName + " 未定义");
-            return call.InvokeOn(target, NameRule.IgnoreCase);
+            lock (_props) return _props.Select(p => new KeyValuePair<string, object>(p.Key, p.Value.Value)).ToList();
         }
 
         // IExpando / IReflect
@@ -354,6 +364,10 @@ namespace mshtml
         public IHTMLElement parentElement =>
             Node.ParentNode == null || Node.ParentNode.NodeType == HtmlNodeType.Document ? null : _doc.Wrap(Node.ParentNode);
 
+        // For page script (the standard DOM names the quote scripts and the portal use).
+        public string textContent => innerText;
+        public void scrollIntoView() => _doc.ScrollHandler?.Invoke(Node);
+
         public object getAttribute(string strAttributeName, int lFlags = 0) => Attr(strAttributeName);
 
         public void setAttribute(string strAttributeName, object AttributeValue, int lFlags = 0)
@@ -419,11 +433,11 @@ namespace mshtml
 
         public int length => _nodes.Count;
 
+        // A number (page script passes a double) is a position; a string an id or name.
         public object item(object name = null, object index = null)
         {
-            if (name == null || name is int || name is short || name is long)
-                return At(name == null ? Convert.ToInt32(index ?? 0) : Convert.ToInt32(name));
-            string key = name.ToString();
+            if (!(name is string key))
+                return At(Convert.ToInt32(name ?? index ?? 0));
             var matches = _nodes.Where(n => n.GetAttributeValue("id", null) == key || n.GetAttributeValue("name", null) == key).ToList();
             if (index != null)
             {
@@ -434,6 +448,9 @@ namespace mshtml
             if (matches.Count == 1) return _doc.Wrap(matches[0]);
             return new HTMLElementList(_doc, matches);
         }
+
+        /// <summary>collection[i] in page script.</summary>
+        public object this[int i] => At(i);
 
         private object At(int i) => i >= 0 && i < _nodes.Count ? _doc.Wrap(_nodes[i]) : null;
 
