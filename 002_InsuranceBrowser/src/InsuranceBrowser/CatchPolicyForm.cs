@@ -1057,9 +1057,8 @@ namespace InsuranceBrowser
             this.table.TableModel = new TableModel();
             List<string> list = new List<string>();
             // Row 0 is skipped as a header row. Rows that are missing or have a blank first cell
-            // are skipped too. Each kept row's Tag is its sheet index minus one, so sheet row 5
-            // gets Tag 4. That Tag, not the table position, is what QueryPolicyDetail later
-            // receives.
+            // are skipped too. Each kept row's Tag is its position in the policy number list,
+            // which is what QueryPolicyDetail later receives.
             for (int i = 1; i <= sheet1.LastRowNum; i++)
             {
                 var row = sheet1.GetRow(i);
@@ -1077,7 +1076,7 @@ namespace InsuranceBrowser
 
                 table.TableModel.Rows.Add(new Row(new Cell[]
                 {
-                            new Cell(i){Tag = i-1},
+                            new Cell(i){Tag = list.Count - 1},
                             new Cell(null,false),
                             new Cell(str),
                             new Cell(""),
@@ -1097,8 +1096,7 @@ namespace InsuranceBrowser
                 this.plTable.Visible = true;
             }
             // The list handed to catchPolicy holds only the non-blank policy numbers, in sheet
-            // order. Blank rows therefore shift list positions relative to the Tag values stored
-            // in column 0.
+            // order.
             this.catchPolicy.PolicyNoList = list;
             tableSiseChange();
         }
