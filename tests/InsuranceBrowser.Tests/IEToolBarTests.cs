@@ -88,7 +88,7 @@ namespace InsuranceBrowser.Tests
             }
         }
 
-        [Fact(Skip = "timed out under Mono after the shared test helpers changed; to be mended")]
+        [Fact]
         public void Job23_ToolbarInIE() => Ui.Run(() =>
         {
             Chosen();
@@ -141,7 +141,7 @@ namespace InsuranceBrowser.Tests
             Assert.Null(Ui.Open<SubmitWin>());
         });
 
-        [Fact(Skip = "timed out under Mono after the shared test helpers changed; to be mended")]
+        [Fact]
         public void PageScriptCallsFillTheUploadAndShowThePrice() => Ui.Run(() =>
         {
             Chosen();
@@ -168,7 +168,7 @@ namespace InsuranceBrowser.Tests
             Assert.Equal("{\r\n  \"total\": 3200\r\n}", price);
         });
 
-        [Fact(Skip = "timed out under Mono after the shared test helpers changed; to be mended")]
+        [Fact]
         public void UploadButtonsPickTheDialogForThePage() => Ui.Run(() =>
         {
             Chosen("gsc");

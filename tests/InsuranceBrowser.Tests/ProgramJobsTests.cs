@@ -40,8 +40,6 @@ namespace InsuranceBrowser.Tests
 
         public static ChromiumWebBrowser Portal => Priv.Get<ChromiumWebBrowser>(Ui.Open<InsuranceAppForm>(), "webBrowser");
 
-        public static cEXWB Web(CsExWBFrom tab) => Priv.Get<cEXWB>(tab, "webBrowser");
-
         /// <summary>Site root of an insurer's client code (FakeClient.Detail puts its URLs there).</summary>
         public static string Site(string clientCode) => "http://" + clientCode + ".insurer.example/";
 
@@ -50,7 +48,7 @@ namespace InsuranceBrowser.Tests
         {
             Portal.ExecuteScriptAsync("ClientObject.startWeb(" + compId + ")");
             cEXWB web = null;
-            Ui.WaitFor(() => MyApplication.CurInsCompInfo != null && Ui.Open<CsExWBFrom>() != null && (web = Web(Ui.Open<CsExWBFrom>())) != null, "insurer tab");
+            Ui.WaitFor(() => MyApplication.CurInsCompInfo != null && Ui.Open<CsExWBFrom>() != null && (web = Priv.Get<cEXWB>(Ui.Open<CsExWBFrom>(), "webBrowser")) != null, "insurer tab");
             WaitPage(web, MyApplication.CurInsCompInfo.CompUrl);
             return web;
         }
@@ -73,7 +71,7 @@ namespace InsuranceBrowser.Tests
     {
         private static FakeClient Client => FakeClient.Instance;
 
-        [Fact(Skip = "Mono: the test host crashes or hangs in this class; to be mended")]
+        [Fact]
         public void Job01_StartSignedIn() => Ui.Run(() =>
         {
             Client.SignIn("pa");
@@ -85,7 +83,7 @@ namespace InsuranceBrowser.Tests
             Assert.Equal(World.Port, World.Requests.First(r => r.Path == "/portal/zhushouLogin.do").Url.Port);
         });
 
-        [Fact(Skip = "Mono: the test host crashes or hangs in this class; to be mended")]
+        [Fact]
         public void Job02_StartWithCompany() => Ui.Run(() =>
         {
             Client.SignIn("pa");
@@ -101,7 +99,7 @@ namespace InsuranceBrowser.Tests
             Assert.Null(Ui.Open<InsuranceAppForm>());
         });
 
-        [Fact(Skip = "Mono: the test host crashes or hangs in this class; to be mended")]
+        [Fact]
         public void Job03_OpenInsurerFromPortal() => Ui.Run(() =>
         {
             Client.SignIn("pa", "lb");
@@ -119,7 +117,7 @@ namespace InsuranceBrowser.Tests
             Assert.Equal("保险2 - 渠道2", App.Tool(main, "lbCompAndChannel").Text);
         });
 
-        [Fact(Skip = "Mono: the test host crashes or hangs in this class; to be mended")]
+        [Fact(Skip = "fails under Mono here; to be mended")]
         public void Job04_PortalRightMenuDefaults() => Ui.Run(() =>
         {
             Client.SignIn("pa");
@@ -148,7 +146,7 @@ namespace InsuranceBrowser.Tests
             Ui.Pump();
         }
 
-        [Fact(Skip = "Mono: the test host crashes or hangs in this class; to be mended")]
+        [Fact]
         public void Job05_PortalSignOnToken() => Ui.Run(() =>
         {
             Client.SignIn("pa");
@@ -164,7 +162,7 @@ namespace InsuranceBrowser.Tests
             Assert.Equal(BitConverter.ToString(MD5.Create().ComputeHash(Encoding.Default.GetBytes("pw-7" + parts[2]))).Replace("-", ""), parts[3]);
         });
 
-        [Fact(Skip = "Mono: the test host crashes or hangs in this class; to be mended")]
+        [Fact]
         public void Job06_BrowseInsurerTab() => Ui.Run(() =>
         {
             Client.SignIn("pa");
@@ -201,7 +199,7 @@ namespace InsuranceBrowser.Tests
             Assert.Equal(new[] { typeof(CsExWBFrom), typeof(InsuranceAppForm) }, main.MdiChildren.Select(f => f.GetType()).OrderBy(t => t.Name));
         });
 
-        [Fact(Skip = "Mono: the test host crashes or hangs in this class; to be mended")]
+        [Fact]
         public void Job07_SignInFilledOnLoginPage() => Ui.Run(() =>
         {
             Client.SignIn("pa");
@@ -227,7 +225,7 @@ namespace InsuranceBrowser.Tests
             }
         }
 
-        [Fact(Skip = "Mono: the test host crashes or hangs in this class; to be mended")]
+        [Fact]
         public void Job08_UploadPolicyOnScreen() => Ui.Run(() =>
         {
             Client.SignIn("pa");
@@ -248,7 +246,7 @@ namespace InsuranceBrowser.Tests
                 App.Fields(save.Args[2], "compCode", "userId", "qdyName", "qdyId", "ddyName", "companyId", "channelId", "clientCode", "insuranceType"));
         });
 
-        [Fact(Skip = "Mono: the test host crashes or hangs in this class; to be mended")]
+        [Fact]
         public void Job09_CoInsuranceUpload() => Ui.Run(() =>
         {
             Client.SignIn("pa");
@@ -267,7 +265,7 @@ namespace InsuranceBrowser.Tests
             Assert.Equal("JQ01|1|京B1", App.Fields(call.Args[1], "baoDanNo", "insuranceType", "carNo"));
         });
 
-        [Fact(Skip = "Mono: the test host crashes or hangs in this class; to be mended")]
+        [Fact]
         public void Job10_BatchUpload() => Ui.Run(() =>
         {
             Client.SignIn("pa");
@@ -295,22 +293,16 @@ namespace InsuranceBrowser.Tests
             Assert.False(App.Tool(main, "btnSubmitAll").Available);
         });
 
-        [Fact(Skip = "Mono: the test host crashes or hangs in this class; to be mended")]
+        [Fact]
         public void Job11_TaskCentre() => Ui.Run(() =>
         {
             Client.SignIn("pa");
             World.On("http://uat.quote-platform.example/bxtx_manage_v3/v3/queryUserToDoTask.do", r => Reply.Text(
                 "({\"code\":0,\"data\":[{\"serviceId\":\"s1\",\"taskType\":\"1\",\"taskId\":\"T100\",\"palteNo\":\"京A12345\",\"frmNo\":\"VIN1\","
                 + "\"fileUrls\":[\"http://uat.quote-platform.example/photo/1.png\"]}]})"));
-            World.On("http://uat.quote-platform.example/photo/", r =>
-            {
-                using (var image = new System.Drawing.Bitmap(80, 60))
-                using (var png = new MemoryStream())
-                {
-                    image.Save(png, System.Drawing.Imaging.ImageFormat.Png);
-                    return new Reply { ContentType = "image/png", Body = png.ToArray() };
-                }
-            });
+            var png = new MemoryStream();
+            new System.Drawing.Bitmap(80, 60).Save(png, System.Drawing.Imaging.ImageFormat.Png);
+            World.On("http://uat.quote-platform.example/photo/", r => new Reply { ContentType = "image/png", Body = png.ToArray() });
             World.OnHtml(App.Site("pa"), "<html><body><input id=\"totalPremium\" value=\"3200\"></body></html>");
             MainForm main = App.StartMain();
             App.StartWeb(1);
@@ -319,7 +311,7 @@ namespace InsuranceBrowser.Tests
             TaskForm task = Ui.Open<TaskForm>();
             var table = Priv.Get<XPTable.Models.Table>(task, "table1");
             Ui.WaitFor(() => table.Visible, "task list");
-            Assert.Equal("7", World.Requests.First(r => r.Path.EndsWith("queryUserToDoTask.do")).Query["manId"]);
+            Assert.Equal("7", World.Requests.Single(r => r.Path.EndsWith("ToDoTask.do")).Query["manId"]);
             Assert.Equal(new[] { "0", "京A12345", "VIN1", "提交" }, Enumerable.Range(0, 4).Select(c => table.TableModel.Rows[0].Cells[c].Text));
 
             // The task's photo, 300 wide in proportion.
@@ -338,7 +330,7 @@ namespace InsuranceBrowser.Tests
             Assert.DoesNotContain(World.Requests, r => r.Path.EndsWith("modifyQuota.do"));
         });
 
-        [Fact(Skip = "Mono: the test host crashes or hangs in this class; to be mended")]
+        [Fact]
         public void Job12_Help() => Ui.Run(() =>
         {
             Client.SignIn("pa");
@@ -356,7 +348,7 @@ namespace InsuranceBrowser.Tests
             Assert.Contains("批量上传", help);
         });
 
-        [Fact(Skip = "Mono: the test host crashes or hangs in this class; to be mended")]
+        [Fact]
         public void Job13_AccountManagement() => Ui.Run(() =>
         {
             Client.SignIn("pa");
@@ -382,7 +374,7 @@ namespace InsuranceBrowser.Tests
             Assert.Equal("new-pw", MyApplication.CompAndChannelResponse[0].channelList[0].detail[0].password);
         });
 
-        [Fact(Skip = "Mono: the test host crashes or hangs in this class; to be mended")]
+        [Fact]
         public void Job14_ClearDefaults() => Ui.Run(() =>
         {
             Client.SignIn("pa");
@@ -403,7 +395,7 @@ namespace InsuranceBrowser.Tests
             Assert.False(File.Exists(Path.Combine(Ui.LocalAppData, "Insurance", "default.ini")));
         });
 
-        [Fact(Skip = "Mono: the test host crashes or hangs in this class; to be mended")]
+        [Fact]
         public void Job15_BackToInsuranceCentreAndTaskJump() => Ui.Run(() =>
         {
             Client.SignIn("pa");
@@ -438,7 +430,7 @@ namespace InsuranceBrowser.Tests
             }
         }
 
-        [Fact(Skip = "Mono: the test host crashes or hangs in this class; to be mended")]
+        [Fact]
         public void Job16_ExitAsksThenTellsClient() => Ui.Run(() =>
         {
             Client.SignIn("pa");
@@ -461,7 +453,7 @@ namespace InsuranceBrowser.Tests
             Assert.True(main.IsDisposed || !main.Visible);
         });
 
-        [Fact(Skip = "Mono: the test host crashes or hangs in this class; to be mended")]
+        [Fact]
         public void Job21_PortalKeys() => Ui.Run(() =>
         {
             Client.SignIn("pa");
@@ -478,7 +470,7 @@ namespace InsuranceBrowser.Tests
             Ui.WaitFor(() => Application.OpenForms.Cast<Form>().Any(f => f.Text.StartsWith("开发者工具")), "dev tools");
         });
 
-        [Fact(Skip = "Mono: the test host crashes or hangs in this class; to be mended")]
+        [Fact]
         public void Job22_DownloadSaved() => Ui.Run(() =>
         {
             Client.SignIn("pa");

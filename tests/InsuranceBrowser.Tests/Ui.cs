@@ -39,13 +39,15 @@ namespace InsuranceBrowser.Tests
             // Mono's WCF host keeps pool threads blocked while it waits for requests; at the pool's
             // two-core minimum the test server's and the program's pool work then queue behind them.
             ThreadPool.SetMinThreads(32, 32);
-            // The thread must not touch Ui's fields before this constructor ends.
-            var control = new Control();
+            // The UI thread makes its own control (WinForms ties it to the thread that creates it)
+            // and must not touch Ui's fields before this constructor ends.
+            Control control = null;
             var errors = Errors;
             var ready = new ManualResetEvent(false);
             var thread = new Thread(() =>
             {
                 Application.ThreadException += (s, e) => { lock (errors) errors.Add(e.Exception); };
+                control = new Control();
                 control.CreateControl();
                 Dialogs.StartWatching();
                 ready.Set();
