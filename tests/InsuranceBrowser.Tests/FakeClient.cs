@@ -1,11 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
-using System.Runtime.Remoting;
-using System.Runtime.Remoting.Messaging;
-using System.Runtime.Remoting.Proxies;
 using System.ServiceModel;
-using System.Threading;
 using InsuranceHelper;
 using InsuranceHelper.Database;
 using InsuranceHelper.WebReference;
@@ -22,10 +18,7 @@ namespace InsuranceBrowser.Tests
     {
         public static readonly FakeClient Instance = new FakeClient();
 
-        private static readonly FieldInfo channelField = typeof(WcfServer).GetField("channel", BindingFlags.Static | BindingFlags.NonPublic);
-
         private readonly List<string> calls = new List<string>();
-        private object contextFree;
 
         public ManInfo User;
         public Customize Settings;
@@ -78,21 +71,6 @@ namespace InsuranceBrowser.Tests
             ClientHandle = IntPtr.Zero;
             BrowserHandle = IntPtr.Zero;
             Chosen = new Dictionary<string, string>();
-            // Mono's client waits for its reply on the calling thread's synchronization context, so a
-            // synchronous call from the UI thread can hang (RulesTests.ClientCallsFromUiThreadAnswer);
-            // the other tests get the program's channel called outside that context.
-            if (channelField.GetValue(null) != contextFree)
-            {
-                contextFree = new ContextFree(ProductChannel()).GetTransparentProxy();
-                channelField.SetValue(null, contextFree);
-            }
-        }
-
-        /// <summary>The channel WcfServer.GetSevice() makes, as the program gets it.</summary>
-        public IClientService ProductChannel()
-        {
-            channelField.SetValue(null, null);
-            return WcfServer.GetSevice();
         }
 
         /// <summary>
@@ -165,42 +143,6 @@ namespace InsuranceBrowser.Tests
             manInfo = Log("GetInfo()", User);
             insCompInfo = Company;
             customize = Settings;
-        }
-
-        /// <summary>Calls the program's channel (IClientService and ICommunicationObject) with no synchronization context.</summary>
-        private sealed class ContextFree : RealProxy, IRemotingTypeInfo
-        {
-            private readonly object inner;
-
-            public ContextFree(object inner) : base(typeof(IClientService))
-            {
-                this.inner = inner;
-            }
-
-            public string TypeName { get; set; }
-
-            public bool CanCastTo(Type type, object o) => type.IsInstanceOfType(inner);
-
-            public override IMessage Invoke(IMessage message)
-            {
-                var call = (IMethodCallMessage)message;
-                SynchronizationContext context = SynchronizationContext.Current;
-                SynchronizationContext.SetSynchronizationContext(null);
-                try
-                {
-                    object[] args = call.Args;
-                    object result = call.MethodBase.Invoke(inner, args);
-                    return new ReturnMessage(result, args, args.Length, call.LogicalCallContext, call);
-                }
-                catch (TargetInvocationException e)
-                {
-                    return new ReturnMessage(e.InnerException, call);
-                }
-                finally
-                {
-                    SynchronizationContext.SetSynchronizationContext(context);
-                }
-            }
         }
     }
 }

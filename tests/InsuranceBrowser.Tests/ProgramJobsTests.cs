@@ -87,15 +87,15 @@ namespace InsuranceBrowser.Tests
         public void Job02_StartWithCompany() => Ui.Run(() =>
         {
             Client.SignIn("pa");
-            var comp = new InsCompInfo { CompId = 1, CompName = "保险1", ChannelName = "渠道1", ClientCode = "pa", CompUrl = App.Site("pa") + "login", Proxy = "127.0.0.1:3128" };
-            World.OnHtml(App.Site("pa"), "<html><head><title>平安登录</title></head><body></body></html>");
+            var comp = new InsCompInfo { CompId = 1, CompName = "保险1", ChannelName = "渠道1", ClientCode = "pa", CompUrl = App.Site("pa") + "login", Proxy = "127.0.0.1:" + Vpn.Port };
+            // The start argument's proxy carries the page.
+            Vpn.OnHtml(App.Site("pa"), "<html><head><title>平安登录</title></head><body></body></html>");
 
             var main = new MainForm(new[] { HttpUtility.UrlEncode(JsonConvert.SerializeObject(comp)) });
             main.Show();
             Ui.WaitFor(() => Ui.Open<CsExWBFrom>()?.Text == "平安登录", "insurer page");
 
             Assert.Equal("保险1 - 渠道1", App.Tool(main, "lbCompAndChannel").Text);
-            Assert.Equal(new Uri("http://127.0.0.1:3128"), System.Net.WebRequest.DefaultWebProxy.GetProxy(new Uri(comp.CompUrl)));
             Assert.Null(Ui.Open<InsuranceAppForm>());
         });
 
@@ -117,7 +117,7 @@ namespace InsuranceBrowser.Tests
             Assert.Equal("保险2 - 渠道2", App.Tool(main, "lbCompAndChannel").Text);
         });
 
-        [Fact(Skip = "fails under Mono here; to be mended")]
+        [Fact]
         public void Job04_PortalRightMenuDefaults() => Ui.Run(() =>
         {
             Client.SignIn("pa");
@@ -303,7 +303,7 @@ namespace InsuranceBrowser.Tests
             var png = new MemoryStream();
             new System.Drawing.Bitmap(80, 60).Save(png, System.Drawing.Imaging.ImageFormat.Png);
             World.On("http://uat.quote-platform.example/photo/", r => new Reply { ContentType = "image/png", Body = png.ToArray() });
-            World.OnHtml(App.Site("pa"), "<html><body><input id=\"totalPremium\" value=\"3200\"></body></html>");
+            World.OnHtml(App.Site("pa"), "<html><body><input id=\"quoteNo\" value=\"Q1\"><input id=\"totalPremium\" value=\"3200\"></body></html>");
             MainForm main = App.StartMain();
             App.StartWeb(1);
 
@@ -320,14 +320,30 @@ namespace InsuranceBrowser.Tests
             Ui.WaitFor(() => panel.Controls.Count == 1, "photo");
             Assert.Equal(new System.Drawing.Size(300, 225), panel.Controls[0].Size);
 
-            // 提交 reads the quote with the insurer tab's script, and no script engine runs here:
-            // the quote stays empty and nothing is sent.
-            using (var dialogs = new Dialogs())
+            // 提交 reads the quote with the insurer's script in the active tab and posts it to the
+            // platform. TaskForm takes the script from Application.StartupPath, here the test host's
+            // folder, so the program's script is lent there.
+            World.On("http://uat.quote-platform.example/bxtx_manage_v3/v3/modifyQuota.do", r => Reply.Text("({\"code\":\"0\"})"));
+            string lent = Path.Combine(Application.StartupPath, "files");
+            bool made = !Directory.Exists(lent);
+            try
             {
-                Mouse.ClickCell(table, 0, 3);
-                Assert.StartsWith("获取报价信息", dialogs.Last);
+                Directory.CreateDirectory(Path.Combine(lent, "script"));
+                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "files", "script", "pingan.js"), Path.Combine(lent, "script", "pingan.js"), true);
+                using (var dialogs = new Dialogs(DialogResult.Yes))
+                {
+                    Mouse.ClickCell(table, 0, 3);
+                    Assert.StartsWith("提交报价任务成功", dialogs.Last);
+                }
             }
-            Assert.DoesNotContain(World.Requests, r => r.Path.EndsWith("modifyQuota.do"));
+            finally
+            {
+                if (made)
+                    Directory.Delete(lent, true);
+            }
+            var sent = JObject.Parse(World.Requests.Single(r => r.Path.EndsWith("modifyQuota.do")).Form["jsonParam"]);
+            Assert.Equal("T100|7|Q1|3200", sent["taskId"] + "|" + sent["userId"] + "|" + sent["quoteNo"] + "|" + sent["totalPremium"]);
+            Assert.Contains("GetInsuranceBrowserHandle()", Client.Calls);
         });
 
         [Fact]

@@ -18,11 +18,13 @@ namespace InsuranceBrowser.Tests
     {
         private static FakeClient Client => FakeClient.Instance;
 
-        [Fact(Skip = "fails under Mono here; to be mended")]
+        // Mono's WCF client can wait for its reply on the UI thread's synchronization context, which
+        // the waiting call blocks until the timeout.
+        [Fact]
         public void ClientCallsFromUiThreadAnswer() => Ui.Run(() =>
         {
             Client.SignIn("pa");
-            IClientService client = Client.ProductChannel();
+            IClientService client = WcfServer.GetSevice();
             // The program calls the client on its UI thread (MainForm_Load, the company label, exit).
             ((IContextChannel)client).OperationTimeout = TimeSpan.FromSeconds(5);
             // The hang comes now and then: fifty calls meet it.
@@ -36,7 +38,7 @@ namespace InsuranceBrowser.Tests
             Client.SignIn("pa");
             insurDetailInfo u3 = FakeClient.Detail("u3", "pa", null);
             u3.compUrls = App.Site("pa") + "login?u=u3&amp;x=1";
-            string port = World.Port.ToString();
+            string port = Vpn.Port.ToString();
             compAndChannelResponse comp = Client.Companies[0];
             comp.channelList = new[] { comp.channelList[0], new channelResponse { channelId = 20, channelName = "渠道B",
                 detail = new[] { FakeClient.Detail("u2", "pa", "a2", "127.0.0.1", port), FakeClient.Detail("u2", "pa", "a3", "127.0.0.1", port), u3 } } };
@@ -85,7 +87,8 @@ namespace InsuranceBrowser.Tests
                 Assert.StartsWith("是否连接服务器VPN代理?", dialogs.Last);
             }
 
-            Assert.Equal("127.0.0.1:" + World.Port, MyApplication.CurInsCompInfo.Proxy);
+            Assert.Equal("127.0.0.1:" + Vpn.Port, MyApplication.CurInsCompInfo.Proxy);
+            Ui.WaitFor(() => Vpn.Requests.Any(r => r.Url.AbsoluteUri == App.Site("pa") + "login?u=u2"), "the page through the VPN proxy");
             Assert.Equal(new[] { "a2", "a3" }, MyApplication.CurInsCompInfo.UserPwdList.Select(a => a.AccountID));
             var saved = new DefaultConfig("m007");
             Assert.Equal("20|u2", saved.GetDefaultChannelId("1") + "|" + saved.GetDefaultUrlId("20"));

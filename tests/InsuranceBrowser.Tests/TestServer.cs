@@ -22,6 +22,9 @@ namespace InsuranceBrowser.Tests
     {
         public static readonly TestServer World = new TestServer();
 
+        /// <summary>The VPN proxy an insurer's URL names; it records and answers as World does.</summary>
+        public static readonly TestServer Vpn = new TestServer();
+
         private readonly HttpListener listener = new HttpListener();
         private readonly List<KeyValuePair<string, Func<Request, Reply>>> routes = new List<KeyValuePair<string, Func<Request, Reply>>>();
         private readonly List<Request> requests = new List<Request>();

@@ -32,6 +32,9 @@ namespace InsuranceBrowser.Tests
         static Ui()
         {
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", LocalAppData);
+            EventHandler clean = (s, e) => { if (Directory.Exists(LocalAppData)) Directory.Delete(LocalAppData, true); };
+            AppDomain.CurrentDomain.DomainUnload += clean;
+            AppDomain.CurrentDomain.ProcessExit += clean;
             // Outside hosts reach the test server as the start command's http_proxy sends them to the
             // Platform stand-in; Mono's HttpClient reads these when each client is made.
             Environment.SetEnvironmentVariable("http_proxy", TestServer.World.Url);
@@ -129,6 +132,7 @@ namespace InsuranceBrowser.Tests
             LoginPage.CanInput = false;
             ProxySetting.SetProxy(null);
             TestServer.World.Reset();
+            TestServer.Vpn.Reset();
             FakeClient.Instance.Reset();
             string store = Path.Combine(LocalAppData, "Insurance");
             if (Directory.Exists(store))

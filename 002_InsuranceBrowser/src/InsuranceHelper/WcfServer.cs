@@ -1,6 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.Reflection;
+using System.Runtime.Remoting;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
 using System.ServiceModel;
+using System.Threading;
 using InsuranceHelper.Database;
 using InsuranceHelper.WebReference;
 
@@ -71,6 +76,8 @@ namespace InsuranceHelper
 
         private static IClientService channel;
 
+        private static IClientService contextFree;
+
         /// <summary>
         /// The binding both ends use; the company list can exceed the default 64 KB message.
         /// </summary>
@@ -97,8 +104,48 @@ namespace InsuranceHelper
                 if (current == null || current.State == CommunicationState.Faulted || current.State == CommunicationState.Closed)
                 {
                     channel = factory.CreateChannel();
+                    contextFree = (IClientService)new ContextFree(channel).GetTransparentProxy();
                 }
-                return channel;
+                return contextFree;
+            }
+        }
+
+        /// <summary>
+        /// Calls the channel with no synchronization context: Mono's client can wait for its reply on
+        /// the UI thread's context, which the waiting call blocks, until the timeout.
+        /// </summary>
+        private sealed class ContextFree : RealProxy, IRemotingTypeInfo
+        {
+            private readonly object inner;
+
+            public ContextFree(object inner) : base(typeof(IClientService))
+            {
+                this.inner = inner;
+            }
+
+            public string TypeName { get; set; }
+
+            public bool CanCastTo(Type type, object o) => type.IsAssignableFrom(typeof(IClientService)) || type.IsAssignableFrom(typeof(IClientChannel));
+
+            public override IMessage Invoke(IMessage message)
+            {
+                IMethodCallMessage call = (IMethodCallMessage)message;
+                SynchronizationContext context = SynchronizationContext.Current;
+                SynchronizationContext.SetSynchronizationContext(null);
+                try
+                {
+                    object[] args = call.Args;
+                    object result = call.MethodBase.Invoke(inner, args);
+                    return new ReturnMessage(result, args, args.Length, call.LogicalCallContext, call);
+                }
+                catch (TargetInvocationException e)
+                {
+                    return new ReturnMessage(e.InnerException, call);
+                }
+                finally
+                {
+                    SynchronizationContext.SetSynchronizationContext(context);
+                }
             }
         }
     }

@@ -54,6 +54,7 @@ namespace Stubs.Page
                             UseCookies = true,
                             AllowAutoRedirect = true,
                             UseProxy = true,
+                            Proxy = new DefaultProxy(),
                             AutomaticDecompression = DecompressionMethods.GZip | DecompressionMethods.Deflate
                         };
                         _client = new HttpClient(handler) { Timeout = TimeSpan.FromSeconds(60) };
@@ -61,6 +62,14 @@ namespace Stubs.Page
                     return _client;
                 }
             }
+        }
+
+        // Mono's handler reads the default proxy once; ProxySetting changes it per company.
+        private sealed class DefaultProxy : IWebProxy
+        {
+            public ICredentials Credentials { get => WebRequest.DefaultWebProxy?.Credentials; set { } }
+            public Uri GetProxy(Uri destination) => WebRequest.DefaultWebProxy?.GetProxy(destination) ?? destination;
+            public bool IsBypassed(Uri host) => WebRequest.DefaultWebProxy?.IsBypassed(host) ?? true;
         }
 
         internal static void Remember(Uri uri)

@@ -147,7 +147,8 @@ namespace InsuranceHelper.Database
             return this.mine.TryGetValue(key, out value) ? value : null;
         }
 
-        // Null or empty removes the key, so a cleared default reads as null.
+        // Null or empty removes the key, so a cleared default reads as null. Saved at once: under
+        // Mono the right menu closes (and saves) before a clicked item's CheckedChanged sets it.
         private void set(string key, string value)
         {
             if (string.IsNullOrEmpty(value))
@@ -158,6 +159,7 @@ namespace InsuranceHelper.Database
             {
                 this.mine[key] = value.Replace("\r", "").Replace("\n", "");
             }
+            this.Save();
         }
 
         private void load()
