@@ -76,8 +76,6 @@ namespace InsuranceHelper
 
         private static IClientService channel;
 
-        private static IClientService contextFree;
-
         /// <summary>
         /// The binding both ends use; the company list can exceed the default 64 KB message.
         /// </summary>
@@ -103,10 +101,9 @@ namespace InsuranceHelper
                 ICommunicationObject current = channel as ICommunicationObject;
                 if (current == null || current.State == CommunicationState.Faulted || current.State == CommunicationState.Closed)
                 {
-                    channel = factory.CreateChannel();
-                    contextFree = (IClientService)new ContextFree(channel).GetTransparentProxy();
+                    channel = (IClientService)new ContextFree(factory.CreateChannel()).GetTransparentProxy();
                 }
-                return contextFree;
+                return channel;
             }
         }
 
