@@ -221,13 +221,20 @@ namespace InsuranceBrowser.Tests
             Image captcha = null;
             Choose(form, "cbCompany", 0, f =>
             {
-                captcha = captcha ?? (f is ValidateCodeForm ? Priv.Get<PictureBox>(f, "CodePicture").Image : null);
+                if (f is ValidateCodeForm && captcha == null)
+                {
+                    // A click on the picture fetches a new captcha, whose code then signs in.
+                    var picture = Priv.Get<PictureBox>(f, "CodePicture");
+                    captcha = picture.Image;
+                    Priv.Call(picture, "OnClick", EventArgs.Empty);
+                }
                 return portal.Reply(f);
             });
 
             Assert.Equal("渠道1", Combo(form, "cbChannel").Text);
             Assert.Equal(new[] { "网址u1 - 账号a1" }, Items(Combo(form, "cbAccount")));
             Assert.NotNull(captcha);
+            Assert.Equal(2, World.Requests.Count(r => r.Path == "/renbao/captcha.do"));
             NameValueCollection login = portal.Posts("login.do").Single();
             Assert.Equal(new[] { "user-a1", "pwd-a1", portal.Captcha }, new[] { login["username"], login["password"], login["captcha"] });
             Assert.True(form.cbDepartment.Visible);

@@ -318,5 +318,19 @@ namespace InsuranceBrowser.Tests
             new CacheData("m1").Remove(kept[0].Id);
             Assert.Equal("t2:saveMore:w0,w1,h0,h1,e", string.Join(";", new CacheData("m1").Load().Select(i => i.Title + ":" + i.Method + ":" + string.Join(",", i.Args))));
         });
+
+        // The portal keeps one DefaultConfig for its life while LoginPage and 清除默认 make their own.
+        [Fact]
+        public void DefaultsAreNotWrittenBackByAnOlderInstance() => Ui.Run(() =>
+        {
+            var portal = new DefaultConfig("m1");
+            new DefaultConfig("m1").SetDefaultAccount("u1", "a1");
+            portal.SetDefaultOption("1", "IE");
+            portal.Save();
+            Assert.Equal("a1|IE", new DefaultConfig("m1").GetDefaultAccountId("u1") + "|" + new DefaultConfig("m1").GetDefaultOptionName("1"));
+            new DefaultConfig("m1").Delete();
+            portal.Save();
+            Assert.Equal("|", new DefaultConfig("m1").GetDefaultAccountId("u1") + "|" + portal.GetDefaultOptionName("1"));
+        });
     }
 }

@@ -79,6 +79,7 @@ namespace InsuranceBrowser
             this.CodePicture.Size = new System.Drawing.Size(177, 50);
             this.CodePicture.TabIndex = 0;
             this.CodePicture.TabStop = false;
+            this.CodePicture.Click += new System.EventHandler(this.CodePicture_Click);
             // 
             // ValidateCodeForm
             // 

@@ -17,13 +17,13 @@ namespace InsuranceHelper.Database
 
         private readonly string manNo;
 
-        // Every user's section, so saving one user keeps the others.
+        // Every user's section, so saving one user keeps the others. Read again from the file before
+        // each read and change, so no instance writes back what another changed or 清除默认 removed.
         private readonly Dictionary<string, Dictionary<string, string>> sections = new Dictionary<string, Dictionary<string, string>>();
 
         public DefaultConfig(string manNo)
         {
             this.manNo = manNo ?? "";
-            this.load();
         }
 
         /// <summary>
@@ -95,7 +95,16 @@ namespace InsuranceHelper.Database
             this.set(AccountKey + urlId, null);
         }
 
+        /// <summary>
+        /// Each set is saved at once; this writes the file as it stands.
+        /// </summary>
         public void Save()
+        {
+            this.load();
+            this.write();
+        }
+
+        private void write()
         {
             StringBuilder sb = new StringBuilder();
             foreach (KeyValuePair<string, Dictionary<string, string>> section in this.sections)
@@ -143,6 +152,7 @@ namespace InsuranceHelper.Database
 
         private string get(string key)
         {
+            this.load();
             string value;
             return this.mine.TryGetValue(key, out value) ? value : null;
         }
@@ -151,6 +161,7 @@ namespace InsuranceHelper.Database
         // Mono the right menu closes (and saves) before a clicked item's CheckedChanged sets it.
         private void set(string key, string value)
         {
+            this.load();
             if (string.IsNullOrEmpty(value))
             {
                 this.mine.Remove(key);
@@ -159,11 +170,12 @@ namespace InsuranceHelper.Database
             {
                 this.mine[key] = value.Replace("\r", "").Replace("\n", "");
             }
-            this.Save();
+            this.write();
         }
 
         private void load()
         {
+            this.sections.Clear();
             if (!File.Exists(FilePath))
             {
                 return;
