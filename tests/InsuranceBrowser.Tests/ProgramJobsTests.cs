@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Runtime.InteropServices;
 using System.Security.Cryptography;
 using System.Text;
 using System.Web;
@@ -420,31 +419,18 @@ namespace InsuranceBrowser.Tests
             App.StartWeb(1);
             Assert.IsType<CsExWBFrom>(main.ActiveMdiChild);
 
-            // What the company label and the task centre send (WM_COPYDATA), as Windows delivers it.
-            CopyData(main, 100, "gotoInsCenter");
+            // The company label and the task centre's jump send WM_COPYDATA to the registered window.
+            App.Tool(main, "lbCompAndChannel").PerformClick();
             Assert.IsType<InsuranceAppForm>(main.ActiveMdiChild);
-            CopyData(main, 20171201, "T100");
-            CopyData(main, 5, "T200");
+            using (var task = new TaskForm())
+                Priv.Call(task, "gotoTaskCenter", "T100");
+            // A message that is neither is dropped.
+            var other = new WindowsApi.COPYDATASTRUCT { dwData = (IntPtr)5, lpData = "T200", cData = 5 };
+            WindowsApi.SendMessage((int)main.Handle, WindowsApi.WM_COPYDATA, 0, ref other);
+            Ui.Pump(100);
 
             Assert.Equal(new[] { "helperapi_gotoIns();", "refeshManualQuotePage('T100')" }, App.Portal.ExecutedScripts.Skip(1));
         });
-
-        private static void CopyData(MainForm main, int dwData, string text)
-        {
-            var data = new WindowsApi.COPYDATASTRUCT { dwData = (IntPtr)dwData, lpData = text, cData = Encoding.Default.GetBytes(text).Length + 1 };
-            IntPtr lParam = Marshal.AllocHGlobal(Marshal.SizeOf(data));
-            try
-            {
-                Marshal.StructureToPtr(data, lParam, false);
-                Priv.Call(main, "DefWndProc", Message.Create(main.Handle, 0x4A, IntPtr.Zero, lParam));
-                Ui.Pump(100);
-            }
-            finally
-            {
-                Marshal.DestroyStructure(lParam, typeof(WindowsApi.COPYDATASTRUCT));
-                Marshal.FreeHGlobal(lParam);
-            }
-        }
 
         [Fact]
         public void Job16_ExitAsksThenTellsClient() => Ui.Run(() =>
