@@ -93,12 +93,15 @@ namespace InsuranceClientX
             Log("保存当前保险公司: " + (insCompInfo == null ? "无" : insCompInfo.CompName + " - " + insCompInfo.ChannelName + " " + insCompInfo.CompUrl));
         }
 
-        /// <summary>Opens the saved company's site (else the portal) in the IE host that carries the toolbar.</summary>
+        /// <summary>
+        /// Opens the IE host that carries the toolbar on the platform's IE start page, from which the
+        /// toolbar goes to the saved company and fills its sign-in (else on the portal).
+        /// </summary>
         public void StartIE(bool isNew)
         {
             string url;
             lock (sync)
-                url = company != null ? company.CompUrl : PortalUrl();
+                url = ServerRoot() + (company != null ? "/portal/ieStart.html" : "/portal/zhushouLogin.do");
             Log("启动 IE" + (isNew ? " (新窗口)" : "") + ": " + url);
             Start(ieHostPath, url);
         }
@@ -142,10 +145,10 @@ namespace InsuranceClientX
             }
         }
 
-        string PortalUrl()
+        string ServerRoot()
         {
             var server = new Uri(customize.ServerUrl);
-            return "http://" + server.Host + ":" + server.Port + "/portal/zhushouLogin.do";
+            return "http://" + server.Host + ":" + server.Port;
         }
 
         /// <summary>The company, channel and URL whose address is url, with that URL's accounts.</summary>

@@ -9,11 +9,16 @@ namespace Platform
 {
     static class Portal
     {
+        /// <summary>The title of the start page the login client opens IE on: the IE toolbar knows it by this title and goes on to the chosen company.</summary>
+        const string IeStartTitle = "c20b1fdf-21a0-40ae-abbc-b41aab9ce480";
+
         public static void Handle(HttpListenerContext ctx)
         {
             string path = ctx.Request.Url.AbsolutePath;
             if (path == "/portal/zhushouLogin.do")
                 Page(ctx);
+            else if (path == "/portal/ieStart.html")
+                Web.Html(ctx, IeStartTitle, "<p>正在打开保险公司网址…</p>");
             else if (path == "/portal/sso.do")
                 SignOn(ctx);
             else

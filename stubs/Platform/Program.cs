@@ -16,6 +16,8 @@ namespace Platform
         public static readonly object Sync = new object();
         /// <summary>libgdiplus draws text from one thread at a time: two at once crash the process (seen in pango).</summary>
         public static readonly object Drawing = new object();
+        /// <summary>The outside hosts it stands in for besides its own address (the quote platform); others are unreachable.</summary>
+        static readonly string[] Hosts = { "uat.quote-platform.example" };
 
         static int Main(string[] args)
         {
@@ -42,6 +44,14 @@ namespace Platform
         static void Handle(HttpListenerContext ctx)
         {
             string path = ctx.Request.Url.AbsolutePath;
+            var host = new Uri("http://" + Web.Authority(ctx));
+            if (!host.IsLoopback && !Hosts.Contains(host.Host))
+            {
+                // As with no network: the connection closes without an answer.
+                Log("无法连接 http://" + host.Authority + path);
+                ctx.Response.Abort();
+                return;
+            }
             try
             {
                 if (path == "/CompClientService")

@@ -38,7 +38,8 @@ namespace Stubs.Page
                 ? new TypeResolver { MemberNameComparer = StringComparer.OrdinalIgnoreCase }
                 : new TypeResolver { MemberNameCreator = CamelNames };
             // A page that loops must not hang the program (IE and Chromium offer to stop such a script).
-            _engine = new Engine(o => o.SetTypeResolver(resolver).TimeoutInterval(TimeSpan.FromSeconds(5)));
+            // Statements are counted, not time: a host call that waits on a dialog is not cut off.
+            _engine = new Engine(o => o.SetTypeResolver(resolver).MaxStatements(1000000));
             _engine.Execute("var window = this, self = this;");
             _engine.SetValue("document", doc);
             _engine.SetValue("location", new Location(this));
@@ -92,7 +93,7 @@ namespace Stubs.Page
         public static string Describe(Exception e)
         {
             if (e is JavaScriptException js) return js.Error.ToString();
-            if (e is TimeoutException) return "脚本运行超时";
+            if (e is StatementsCountOverflowException) return "脚本运行超时";
             return e.Message;
         }
 
