@@ -180,7 +180,7 @@ namespace CefSharp.WinForms
                 path = Path.Combine(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "Downloads"), item.SuggestedFileName);
             else if (Directory.Exists(path))
                 path = Path.Combine(path, item.SuggestedFileName);
-            var itemCallback = new DownloadItemCallback(item);
+            var itemCallback = new DownloadItemCallback();
             item.FullPath = Path.GetFullPath(path);
             item.IsInProgress = true;
             RunOnUi(() => DownloadHandler?.OnDownloadUpdated(_browser, item, itemCallback));
@@ -218,16 +218,6 @@ namespace CefSharp.WinForms
 
         private sealed class DownloadItemCallback : IDownloadItemCallback
         {
-            private readonly DownloadItem _item;
-            public DownloadItemCallback(DownloadItem item) { _item = item; }
-
-            public void Cancel()
-            {
-                if (_item.IsComplete) return;
-                _item.IsCancelled = true;
-                _item.IsInProgress = false;
-                if (File.Exists(_item.FullPath)) File.Delete(_item.FullPath);
-            }
         }
 
         #endregion
@@ -271,7 +261,7 @@ namespace CefSharp.WinForms
             var client = PointToClient(screenPoint);
             string link = node?.Name == "a" ? HtmlEntity.DeEntitize(node.GetAttributeValue("href", "") ?? "") : "";
             var parameters = new MenuParams { XCoord = client.X, YCoord = client.Y, LinkUrl = link, PageUrl = Address };
-            var frame = new MainFrame(this);
+            var frame = new MainFrame();
             var model = new MenuModel();
             model.AddItem(CefMenuCommand.Back, "后退");
             model.AddItem(CefMenuCommand.Forward, "前进");
@@ -387,18 +377,12 @@ namespace CefSharp.WinForms
                 return true;
             }
 
-            public bool Remove(CefMenuCommand commandId) => _items.RemoveAll(i => i.Key == commandId) > 0;
             public CefMenuCommand GetCommandIdAt(int index) => index >= 0 && index < _items.Count ? _items[index].Key : CefMenuCommand.NotFound;
             public string GetLabelAt(int index) => index >= 0 && index < _items.Count ? _items[index].Value : null;
         }
 
         private sealed class MainFrame : IFrame
         {
-            private readonly ChromiumWebBrowser _owner;
-            public MainFrame(ChromiumWebBrowser owner) { _owner = owner; }
-            public string Url => _owner.Address;
-            public string Name => "";
-            public bool IsMain => true;
         }
 
         #endregion
@@ -409,13 +393,9 @@ namespace CefSharp.WinForms
             internal readonly ChromiumWebBrowser Owner;
             public BrowserHost(ChromiumWebBrowser owner) { Owner = owner; }
 
-            public bool CanGoBack => Owner.CanGoBack;
-            public bool CanGoForward => Owner.CanGoForward;
-            public bool IsLoading => Owner.IsLoading;
             public void GoBack() => Owner.RunOnUi(() => Owner.HistoryGo(-1));
             public void GoForward() => Owner.RunOnUi(() => Owner.HistoryGo(1));
             public void Reload(bool ignoreCache = false) => Owner.RunOnUi(Owner.ReloadPage);
-            public void StopLoad() => Owner.StopLoading();
         }
     }
 }

@@ -6,9 +6,6 @@ namespace CefSharp
 {
     public interface IFrame
     {
-        string Url { get; }
-        string Name { get; }
-        bool IsMain { get; }
     }
 
     public class DownloadItem
@@ -34,7 +31,6 @@ namespace CefSharp
 
     public interface IDownloadItemCallback
     {
-        void Cancel();
     }
 
     public interface IDownloadHandler
@@ -46,9 +42,7 @@ namespace CefSharp
     public enum KeyType
     {
         RawKeyDown,
-        KeyDown,
-        KeyUp,
-        Char
+        KeyUp
     }
 
     [Flags]
@@ -77,26 +71,15 @@ namespace CefSharp
 
     public interface IContextMenuParams
     {
-        int XCoord { get; }
-        int YCoord { get; }
-        string LinkUrl { get; }
-        string PageUrl { get; }
     }
 
     public interface IMenuModel
     {
-        int Count { get; }
         bool Clear();
-        bool AddItem(CefMenuCommand commandId, string label);
-        bool Remove(CefMenuCommand commandId);
-        CefMenuCommand GetCommandIdAt(int index);
-        string GetLabelAt(int index);
     }
 
     public interface IRunContextMenuCallback
     {
-        void Continue(CefMenuCommand commandId, CefEventFlags eventFlags);
-        void Cancel();
     }
 
     public interface IContextMenuHandler

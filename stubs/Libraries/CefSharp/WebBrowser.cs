@@ -9,25 +9,14 @@ namespace CefSharp
 {
     public interface IWebBrowser : IDisposable
     {
-        string Address { get; }
-        string Title { get; }
-        bool CanGoBack { get; }
-        bool CanGoForward { get; }
-        bool IsLoading { get; }
-        void Load(string url);
-        void RegisterJsObject(string name, object objectToBind, bool camelCaseJavascriptNames = true);
         IBrowser GetBrowser();
     }
 
     public interface IBrowser
     {
-        bool CanGoBack { get; }
-        bool CanGoForward { get; }
-        bool IsLoading { get; }
         void GoBack();
         void GoForward();
         void Reload(bool ignoreCache = false);
-        void StopLoad();
     }
 
     public static class WebBrowserExtensions
@@ -49,7 +38,6 @@ namespace CefSharp
         public static void Back(this IWebBrowser browser) => browser.GetBrowser().GoBack();
         public static void Forward(this IWebBrowser browser) => browser.GetBrowser().GoForward();
         public static void Reload(this IWebBrowser browser) => browser.GetBrowser().Reload();
-        public static void Stop(this IWebBrowser browser) => browser.GetBrowser().StopLoad();
 
         /// <summary>A small window with the page's HTML.</summary>
         public static void ShowDevTools(this IBrowser browser)

@@ -14,8 +14,6 @@ namespace SHDocVw
     {
         READYSTATE_UNINITIALIZED = 0,
         READYSTATE_LOADING = 1,
-        READYSTATE_LOADED = 2,
-        READYSTATE_INTERACTIVE = 3,
         READYSTATE_COMPLETE = 4
     }
 
@@ -38,7 +36,6 @@ namespace SHDocVw
         public tagREADYSTATE ReadyState { get; private set; } = tagREADYSTATE.READYSTATE_UNINITIALIZED;
         public object Document => PageDocument;
         public string LocationURL => PageAddress;
-        public string LocationName => PageTitle;
 
         /// <summary>PostData (byte[], form-encoded) makes it a POST; the other arguments are not used here.</summary>
         public void Navigate(string URL, ref object Flags, ref object TargetFrameName, ref object PostData, ref object Headers)
@@ -100,15 +97,12 @@ namespace SHDocVw
             "Program Files", "Internet Explorer", "iexplore.exe");
         public int HWND => _browser.HWND;
         public string LocationURL => _browser.LocationURL;
-        public string LocationName => _browser.LocationName;
         public object Document => _browser.Document;
         public void Quit() => _browser.Quit();
     }
 
     public interface IShellWindows : IEnumerable
     {
-        int Count { get; }
-        object Item(object index);
     }
 
     /// <summary>The IE windows open in this process (every WebBrowserClass is one).</summary>
@@ -130,13 +124,6 @@ namespace SHDocVw
         internal static void Unregister(InternetExplorer ie)
         {
             lock (Open) Open.Remove(ie);
-        }
-
-        public int Count => _snapshot.Length;
-        public object Item(object index)
-        {
-            int i = Convert.ToInt32(index ?? 0);
-            return i >= 0 && i < _snapshot.Length ? _snapshot[i] : null;
         }
 
         public IEnumerator GetEnumerator() => _snapshot.GetEnumerator();

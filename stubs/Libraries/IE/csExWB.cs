@@ -43,7 +43,6 @@ namespace csExWB
         public bool CanGoForward => HistoryCanGoForward;
         public bool IsBusy => PageIsLoading;
         public string LocationUrl => PageAddress;
-        public string DocumentTitle => PageTitle;
         /// <summary>The status line: the link under the mouse.</summary>
         public string StatusText { get; private set; } = "";
         public HTMLDocument Document => PageDocument;

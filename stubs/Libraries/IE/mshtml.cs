@@ -15,15 +15,9 @@ namespace mshtml
 {
     public interface IHTMLElement
     {
-        string id { get; set; }
         string tagName { get; }
-        string className { get; set; }
         string innerText { get; set; }
-        string innerHTML { get; set; }
         string outerHTML { get; }
-        IHTMLElement parentElement { get; }
-        object getAttribute(string strAttributeName, int lFlags = 0);
-        void setAttribute(string strAttributeName, object AttributeValue, int lFlags = 0);
         void insertAdjacentHTML(string where, string html);
         void click();
     }
@@ -31,13 +25,11 @@ namespace mshtml
     public interface IHTMLInputElement
     {
         string value { get; set; }
-        string name { get; set; }
         string type { get; set; }
     }
 
     public interface IHTMLElementCollection : IEnumerable
     {
-        int length { get; }
         object item(object name = null, object index = null);
     }
 
@@ -150,9 +142,6 @@ namespace mshtml
             return new HTMLElementList(this, Dom.DocumentNode.Descendants()
                 .Where(n => n.NodeType == HtmlNodeType.Element && n.GetAttributeValue("name", null) == v));
         }
-
-        public IHTMLElementCollection all =>
-            new HTMLElementList(this, Dom.DocumentNode.Descendants().Where(n => n.NodeType == HtmlNodeType.Element));
 
         public IHTMLElement createElement(string eTag)
         {
@@ -334,9 +323,7 @@ namespace mshtml
             _doc.OnChanged();
         }
 
-        public string id { get => Attr("id") ?? ""; set => SetAttr("id", value); }
         public string tagName => Node.NodeType == HtmlNodeType.Document ? "" : Node.Name.ToUpperInvariant();
-        public string className { get => Attr("class") ?? ""; set => SetAttr("class", value); }
 
         public string innerText
         {
@@ -349,31 +336,11 @@ namespace mshtml
             }
         }
 
-        public string innerHTML
-        {
-            get => Node.InnerHtml;
-            set
-            {
-                Node.InnerHtml = value ?? "";
-                _doc.OnChanged();
-            }
-        }
-
         public string outerHTML => Node.OuterHtml;
-
-        public IHTMLElement parentElement =>
-            Node.ParentNode == null || Node.ParentNode.NodeType == HtmlNodeType.Document ? null : _doc.Wrap(Node.ParentNode);
 
         // For page script (the standard DOM names the quote scripts and the portal use).
         public string textContent => innerText;
         public void scrollIntoView() => _doc.ScrollHandler?.Invoke(Node);
-
-        public object getAttribute(string strAttributeName, int lFlags = 0) => Attr(strAttributeName);
-
-        public void setAttribute(string strAttributeName, object AttributeValue, int lFlags = 0)
-        {
-            SetAttr(strAttributeName, Convert.ToString(AttributeValue, CultureInfo.InvariantCulture));
-        }
 
         public void insertAdjacentHTML(string where, string html)
         {
@@ -416,7 +383,6 @@ namespace mshtml
             }
         }
 
-        public string name { get => Attr("name") ?? ""; set => SetAttr("name", value); }
         public string type { get => (Attr("type") ?? (Node.Name == "input" ? "text" : "")).ToLowerInvariant(); set => SetAttr("type", value); }
     }
 
@@ -430,8 +396,6 @@ namespace mshtml
             _doc = doc;
             _nodes = nodes.ToList();
         }
-
-        public int length => _nodes.Count;
 
         // A number (page script passes a double) is a position; a string an id or name.
         public object item(object name = null, object index = null)
@@ -448,9 +412,6 @@ namespace mshtml
             if (matches.Count == 1) return _doc.Wrap(matches[0]);
             return new HTMLElementList(_doc, matches);
         }
-
-        /// <summary>collection[i] in page script.</summary>
-        public object this[int i] => At(i);
 
         private object At(int i) => i >= 0 && i < _nodes.Count ? _doc.Wrap(_nodes[i]) : null;
 

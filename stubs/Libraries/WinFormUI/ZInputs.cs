@@ -12,8 +12,7 @@ namespace ZXCL.WinFormUI
     public enum ImageStyle
     {
         None,
-        Left,
-        Right
+        Left
     }
 
     /// <summary>

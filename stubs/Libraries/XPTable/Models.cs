@@ -117,11 +117,6 @@ namespace XPTable.Models
             lock (SyncRoot) return rows.ToArray();
         }
 
-        internal int IndexOf(Row row)
-        {
-            lock (SyncRoot) return rows.IndexOf(row);
-        }
-
         internal void Sort(Comparison<Row> comparison)
         {
             lock (SyncRoot)
@@ -288,19 +283,6 @@ namespace XPTable.Models
         }
 
         public ColumnCollection Columns { get; }
-
-        internal int TotalWidth
-        {
-            get
-            {
-                int w = 0;
-                foreach (Column c in Columns)
-                {
-                    w += c.Width;
-                }
-                return w;
-            }
-        }
     }
 
     public class ColumnCollection : IEnumerable
