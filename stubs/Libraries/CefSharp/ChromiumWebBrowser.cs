@@ -188,7 +188,6 @@ namespace CefSharp.WinForms
             File.WriteAllBytes(item.FullPath, body);
             RunOnUi(() =>
             {
-                if (item.IsCancelled) return;
                 item.ReceivedBytes = body.Length;
                 item.PercentComplete = 100;
                 item.IsInProgress = false;

@@ -19,7 +19,6 @@ namespace CefSharp
         public int PercentComplete { get; set; }
         public bool IsInProgress { get; set; }
         public bool IsComplete { get; set; }
-        public bool IsCancelled { get; set; }
         public string FullPath { get; set; }
     }
 
