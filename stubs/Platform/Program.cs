@@ -47,9 +47,8 @@ namespace Platform
             var host = new Uri("http://" + Web.Authority(ctx));
             if (!host.IsLoopback && !Hosts.Contains(host.Host))
             {
-                // As with no network: the connection closes without an answer.
                 Log("无法连接 http://" + host.Authority + path);
-                ctx.Response.Abort();
+                Web.Drop(ctx);
                 return;
             }
             try

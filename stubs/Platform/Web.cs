@@ -4,6 +4,8 @@ using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.IO;
 using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
 using System.Security.Cryptography;
 using System.Text;
 using System.Web;
@@ -50,6 +52,18 @@ namespace Platform
             res.ContentLength64 = bytes.Length;
             res.OutputStream.Write(bytes, 0, bytes.Length);
             res.OutputStream.Close();
+        }
+
+        /// <summary>
+        /// Closes the connection without an answer, as when a host can't be reached. Mono's Abort
+        /// sends the headers first, so the socket is closed before it.
+        /// </summary>
+        public static void Drop(HttpListenerContext ctx)
+        {
+            const BindingFlags inner = BindingFlags.NonPublic | BindingFlags.Instance;
+            object connection = typeof(HttpListenerContext).GetProperty("Connection", inner)?.GetValue(ctx);
+            (connection?.GetType().GetField("sock", inner)?.GetValue(connection) as Socket)?.Close();
+            ctx.Response.Abort();
         }
 
         public static void Html(HttpListenerContext ctx, string title, string body)
