@@ -42,7 +42,6 @@ namespace IEToolBarExample
             // 
             // band
             // 
-            this.band.Dock = System.Windows.Forms.DockStyle.Top;
             this.band.Location = new System.Drawing.Point(0, 0);
             this.band.Name = "band";
             this.band.TabIndex = 0;

@@ -25,6 +25,8 @@ namespace IEToolBarExample
         // The band's Load has run onInitData by now, so the chosen company is known.
         private void IEHostForm_Shown(object sender, EventArgs e)
         {
+            // IE gives the band its place only once the window shows, after the band has measured its items.
+            this.band.Dock = System.Windows.Forms.DockStyle.Top;
             string url = this.startUrl;
             if (string.IsNullOrEmpty(url) && MyApplication.CurInsCompInfo != null)
             {
