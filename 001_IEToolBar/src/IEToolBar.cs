@@ -155,7 +155,7 @@ namespace IEToolBar
             {
                 try
                 {
-                    bool flag = Path.GetFileName(current.FullName).Equals("iexplore.exe") && current.HWND == this.Explorer.HWND && current.LocationURL != "about:blank";
+                    bool flag = Path.GetFileName(current.FullName).Equals("iexplore.exe", StringComparison.OrdinalIgnoreCase) && current.HWND == this.Explorer.HWND && current.LocationURL != "about:blank";
                     if (flag)
                     {
                         current.Quit();
@@ -254,9 +254,9 @@ namespace IEToolBar
                     }));
                 }
             }
-            catch
+            catch (Exception ex)
             {
-                MessageBox.Show("请在浏览器 -- 工具 -- Internet选项 -- 安全, 取消\"启用保护模式\", 重启浏览器");
+                MessageBox.Show(ex.Message + "\r\n请在浏览器 -- 工具 -- Internet选项 -- 安全, 取消\"启用保护模式\", 重启浏览器");
             }
             this.toolChg();
         }
@@ -281,14 +281,14 @@ namespace IEToolBar
                 bool flag2 = MyApplication.UserInfo != null;
                 if (flag2)
                 {
-                    this.lbUser.Text = MyApplication.UserInfo.name + " _ " + MyApplication.CustomizeInfo.CompCode;
+                    this.lbUser.Text = MyApplication.UserInfo.name + " _ " + MyApplication.CustomizeInfo?.CompCode;
                 }
                 bool flag3 = MyApplication.CustomizeInfo != null;
                 if (flag3)
                 {
                     this.lbVersion.Text = "出单工作台 " + MyApplication.CustomizeInfo.Version;
                 }
-                bool flag4 = MyApplication.CurInsCompInfo != null && MyApplication.CustomizeInfo.DzControl;
+                bool flag4 = MyApplication.CurInsCompInfo != null && MyApplication.CustomizeInfo != null && MyApplication.CustomizeInfo.DzControl;
                 if (flag4)
                 {
                     MyApplication.CustomizeInfo.MustYsNo = (MyApplication.CurInsCompInfo.HasYsNo == "1");
@@ -339,7 +339,7 @@ namespace IEToolBar
         private void gotoInsCenter()
         {
             IntPtr insuranceBrowserHandle = InsuranceHelper.WcfServer.GetSevice().GetInsuranceBrowserHandle();
-            bool flag = this.Handle != System.IntPtr.Zero;
+            bool flag = insuranceBrowserHandle != System.IntPtr.Zero;
             if (flag)
             {
                 InsuranceHelper.WindowsApi.ShowWindow(new IntPtr(this.Explorer.HWND), 2);

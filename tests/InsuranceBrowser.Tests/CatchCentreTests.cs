@@ -257,6 +257,12 @@ namespace InsuranceBrowser.Tests
             Assert.False(form.cbDepartment.Visible);
             Assert.Equal(2, portal.Posts("login.do").Count);
 
+            // A cancelled captcha fails Taipingyang's sign-in.
+            World.On("http://issue.cpic.com.cn/ecar/auth/getCaptchaImage", r => new TestServer.Reply { ContentType = "image/png", Body = Png() });
+            FailedSignIn("tpy", out ICatchPolicy taipingyang);
+            using (new Dialogs(DialogResult.Cancel))
+                Assert.False(taipingyang.Login());
+
             // An account of a client code with no catcher.
             form = Open("pa", false, FakeClient.Insurer(1, "pa", FakeClient.Detail("u1", "lpa", "a1")));
             Assert.Equal(new[] { "暂不支持, 敬请期待!" }, Choose(form, "cbCompany", 0));
@@ -303,7 +309,7 @@ namespace InsuranceBrowser.Tests
         /// <summary>An .xls/.xlsx with the given first column (null: no row).</summary>
         private static string Workbook(string extension, params string[] firstColumn)
         {
-            NPOI.SS.UserModel.IWorkbook book = extension == ".xlsx" ? (NPOI.SS.UserModel.IWorkbook)new NPOI.XSSF.UserModel.XSSFWorkbook() : new NPOI.HSSF.UserModel.HSSFWorkbook();
+            NPOI.SS.UserModel.IWorkbook book = extension == ".xls" ? (NPOI.SS.UserModel.IWorkbook)new NPOI.HSSF.UserModel.HSSFWorkbook() : new NPOI.XSSF.UserModel.XSSFWorkbook();
             NPOI.SS.UserModel.ISheet sheet = book.CreateSheet("保单");
             for (int i = 0; i < firstColumn.Length; i++)
                 if (firstColumn[i] != null)
@@ -347,6 +353,7 @@ namespace InsuranceBrowser.Tests
         [Theory]
         [InlineData(".xls")]
         [InlineData(".xlsx")]
+        [InlineData(".XLSM")]
         public void ImportSkipsHeaderAndBlankRows(string extension) => Ui.Run(() =>
         {
             var portal = new Portal("P1|京A1|李四|0", "P4|京A4|李四|0");
@@ -394,6 +401,26 @@ namespace InsuranceBrowser.Tests
             // A state cell opens its log.
             ClickCell(form, 1, 8, answer);
             Assert.StartsWith("已保存", logs.Last());
+        });
+
+        [Fact]
+        public void UploadsThePlatformFailsTwiceShowAsFailed() => Ui.Run(() =>
+        {
+            var portal = new Portal("P1|京A1|李四|0", "P2|京A2|李四|1");
+            World.OnSoap(call => throw new InvalidOperationException("平台故障"));
+            CatchPolicyForm form = SignIn(portal);
+            Click(form, "btQuery_Click");
+            var logs = new List<string>();
+
+            // The upload link and the batch each try twice, then mark the row failed and go on.
+            ClickCell(form, 0, 7, Logs(logs, portal.Reply));
+            Ui.WaitFor(() => logs.Count == 1, "log");
+            Priv.Get<CheckBox>(form, "cbAllSelect").Checked = true;
+            Click(form, "lbAllSubmit_LinkClicked", portal.Reply);
+
+            Assert.Equal(6, World.SoapCalls.Count);
+            Assert.Equal(new[] { "失败", "失败" }, Column(form, 8));
+            Assert.All(form.table.ColumnModel.Columns.Cast<XPTable.Models.Column>(), c => Assert.True(c.Sortable));
         });
 
         [Fact]
@@ -493,8 +520,17 @@ namespace InsuranceBrowser.Tests
             Assert.Equal("<html>保单 VP2 KP2</html>|1", Uploaded(1) + "|" + Field(Uploaded(2), "insuranceType"));
 
             // By number (上传 beside the box): each role the account holds, in order, until one finds it.
+            // Its worker leaves the label and the log to the UI thread.
             form.tbPolicy.Text = " P7 ";
-            Assert.Equal(new[] { "上传数据", "操作日志 - 保险1" }, Click(form, "btSubmit_Click", f => Answer(f, null)));
+            Control.CheckForIllegalCrossThreadCalls = true;
+            try
+            {
+                Assert.Equal(new[] { "上传数据", "操作日志 - 保险1" }, Click(form, "btSubmit_Click", f => Answer(f, null)));
+            }
+            finally
+            {
+                Control.CheckForIllegalCrossThreadCalls = false;
+            }
             Assert.Equal(new[] { "UM1", "PW1" }, World.Requests.Where(r => r.Body.Contains("voucherNo"))
                 .Select(r => JObject.Parse(r.Body)).Select(q => (string)(q["inputById"] ?? q["partnerWorknetCode"])));
             Assert.Equal("<html>保单 VP7 KP7</html>", Uploaded(1));

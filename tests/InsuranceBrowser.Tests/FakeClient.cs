@@ -28,6 +28,8 @@ namespace InsuranceBrowser.Tests
         public IntPtr ClientHandle;
         public IntPtr BrowserHandle;
         public Dictionary<string, string> Chosen;
+        /// <summary>Every call fails, as a faulting client's do.</summary>
+        public bool Down;
 
         private FakeClient()
         {
@@ -71,6 +73,7 @@ namespace InsuranceBrowser.Tests
             ClientHandle = IntPtr.Zero;
             BrowserHandle = IntPtr.Zero;
             Chosen = new Dictionary<string, string>();
+            Down = false;
         }
 
         /// <summary>
@@ -125,6 +128,8 @@ namespace InsuranceBrowser.Tests
         private T Log<T>(string call, T result)
         {
             lock (calls) calls.Add(call);
+            if (Down)
+                throw new InvalidOperationException("登录客户端故障");
             return result;
         }
 

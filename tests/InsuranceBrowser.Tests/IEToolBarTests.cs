@@ -146,7 +146,8 @@ namespace InsuranceBrowser.Tests
         {
             Chosen();
             TestServer.World.OnSoap(call => Tuple.Create(1, "已保存"));
-            IHTMLWindow2 window = new IEWindow().Go(App.Site("pa") + "policy").parentWindow;
+            var ie = new IEWindow();
+            IHTMLWindow2 window = ie.Go(App.Site("pa") + "policy").parentWindow;
 
             window.execScript("window.myExtension.Submit2(' T2 ', ' B2 ', '1', '王五', '沪C3')");
             SubmitWin first = Ui.Open<SubmitWin>();
@@ -166,6 +167,11 @@ namespace InsuranceBrowser.Tests
             using (new Dialogs(handle: f => (price = Priv.Get<TextBox>(f, "tbPrice").Text) == null))
                 window.execScript("window.myExtension.SavePrice('{\"total\":3200}')");
             Assert.Equal("{\r\n  \"total\": 3200\r\n}", price);
+
+            // The site goes to Chrome, and this IE window closes.
+            window.execScript("window.myExtension.StartOtherWebbrowser()");
+            Assert.Contains("StartChrome(" + App.Site("pa") + "login)", FakeClient.Instance.Calls);
+            Ui.WaitFor(() => ie.IsDisposed, "IE closed");
         });
 
         [Fact]

@@ -80,6 +80,15 @@ namespace InsuranceBrowser.Tests
             Assert.Contains("SaveInsuranceBrowserHandle(" + main.Handle + ")", Client.Calls);
             Assert.Same(Ui.Open<InsuranceAppForm>(), main.ActiveMdiChild);
             Assert.Equal(World.Port, World.Requests.First(r => r.Path == "/portal/zhushouLogin.do").Url.Port);
+
+            // A platform address that is no URL leaves the insurance centre empty, and says why.
+            Client.Settings.ServerUrl = "platform";
+            using (var dialogs = new Dialogs())
+            {
+                new MainForm().Show();
+                Ui.WaitFor(() => dialogs.Texts.Count > 0, "error");
+                Assert.StartsWith("Invalid URI", Assert.Single(dialogs.Texts));
+            }
         });
 
         [Fact]
@@ -298,9 +307,11 @@ namespace InsuranceBrowser.Tests
             Client.SignIn("pa");
             World.On("http://uat.quote-platform.example/bxtx_manage_v3/v3/queryUserToDoTask.do", r => Reply.Text(
                 "({\"code\":0,\"data\":[{\"serviceId\":\"s1\",\"taskType\":\"1\",\"taskId\":\"T100\",\"palteNo\":\"京A12345\",\"frmNo\":\"VIN1\","
-                + "\"fileUrls\":[\"http://uat.quote-platform.example/photo/1.png\"]}]})"));
+                + "\"fileUrls\":[\"http://uat.quote-platform.example/photo/1.png\"]},"
+                + "{\"serviceId\":\"s2\",\"taskType\":\"1\",\"taskId\":\"T200\",\"frmNo\":\"VIN0\",\"fileUrls\":[\"http://uat.quote-platform.example/photo/2.png\"]}]})"));
+            // A photo as a camera gives it, over 256000 bytes.
             var png = new MemoryStream();
-            new System.Drawing.Bitmap(80, 60).Save(png, System.Drawing.Imaging.ImageFormat.Png);
+            new System.Drawing.Bitmap(400, 300).Save(png, System.Drawing.Imaging.ImageFormat.Bmp);
             World.On("http://uat.quote-platform.example/photo/", r => new Reply { ContentType = "image/png", Body = png.ToArray() });
             World.OnHtml(App.Site("pa"), "<html><body><input id=\"quoteNo\" value=\"Q1\"><input id=\"totalPremium\" value=\"3200\"></body></html>");
             MainForm main = App.StartMain();
@@ -313,10 +324,13 @@ namespace InsuranceBrowser.Tests
             Assert.Equal("7", World.Requests.Single(r => r.Path.EndsWith("ToDoTask.do")).Query["manId"]);
             Assert.Equal(new[] { "0", "京A12345", "VIN1", "提交" }, Enumerable.Range(0, 4).Select(c => table.TableModel.Rows[0].Cells[c].Text));
 
-            // The task's photo, 300 wide in proportion.
-            Mouse.ClickCell(table, 0, 1);
+            // Sorted by frame number, each row keeps its task: the second row's photo, 300 wide in proportion.
+            Mouse.Click(table, new System.Drawing.Point(1 + 60 + 100 + 60, table.HeaderHeight / 2));
+            Assert.Equal(new[] { "1", "0" }, Enumerable.Range(0, 2).Select(r => table.TableModel.Rows[r].Cells[0].Text));
+            Mouse.ClickCell(table, 1, 1);
             var panel = Priv.Get<Panel>(task, "panel1");
             Ui.WaitFor(() => panel.Controls.Count == 1, "photo");
+            Assert.Equal("/photo/1.png", World.Requests.Last(r => r.Path.StartsWith("/photo/")).Path);
             Assert.Equal(new System.Drawing.Size(300, 225), panel.Controls[0].Size);
 
             // 提交 reads the quote with the insurer's script in the active tab and posts it to the
@@ -331,7 +345,7 @@ namespace InsuranceBrowser.Tests
                 File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "files", "script", "pingan.js"), Path.Combine(lent, "script", "pingan.js"), true);
                 using (var dialogs = new Dialogs(DialogResult.Yes))
                 {
-                    Mouse.ClickCell(table, 0, 3);
+                    Mouse.ClickCell(table, 1, 3);
                     Assert.StartsWith("提交报价任务成功", dialogs.Last);
                 }
             }
@@ -408,6 +422,13 @@ namespace InsuranceBrowser.Tests
             }
             Assert.Null(new DefaultConfig("m007").GetDefaultOptionName("1"));
             Assert.False(File.Exists(Path.Combine(Ui.LocalAppData, "Insurance", "default.ini")));
+
+            // With no user known (the login client was not running at the start), they go all the same.
+            config.SetDefaultOption("1", "IE");
+            MyApplication.UserInfo = null;
+            using (new Dialogs(DialogResult.OK))
+                Priv.Click(main, "btnRestoreConfig_Click");
+            Assert.False(File.Exists(Path.Combine(Ui.LocalAppData, "Insurance", "default.ini")));
         });
 
         [Fact]
@@ -430,6 +451,14 @@ namespace InsuranceBrowser.Tests
             Ui.Pump(100);
 
             Assert.Equal(new[] { "helperapi_gotoIns();", "refeshManualQuotePage('T100')" }, App.Portal.ExecutedScripts.Skip(1));
+
+            // With the login client failing, the label says so and the program goes on.
+            Client.Down = true;
+            using (var dialogs = new Dialogs())
+            {
+                App.Tool(main, "lbCompAndChannel").PerformClick();
+                Assert.Contains("登录客户端故障", Assert.Single(dialogs.Texts));
+            }
         });
 
         [Fact]

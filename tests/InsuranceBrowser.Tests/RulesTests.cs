@@ -152,6 +152,7 @@ namespace InsuranceBrowser.Tests
         [InlineData("({\"code\":2,\"msg\":\"x\"})", "没有数据!", null)]
         [InlineData("({\"code\":0,\"data\":[]})", "没有数据!", null)]
         [InlineData("<html>502 Bad Gateway</html>", "正在获取信息...", null)]
+        [InlineData("({\"code\":0,\"data\":[1]})", "获取任务失败: Cannot access child value on Newtonsoft.Json.Linq.JValue.", null)]
         public void TaskListReplies(string reply, string state, string message) => Ui.Run(() =>
         {
             Client.SignIn("pa");

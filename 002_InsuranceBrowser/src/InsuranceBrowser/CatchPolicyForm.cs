@@ -308,7 +308,7 @@ namespace InsuranceBrowser
             this.table.TableModel = new TableModel();
             this.table.HeaderRenderer = new XPTable.Renderers.XPHeaderRenderer();
 
-            // Exceptions from QueryPolicyList are swallowed. The table is resized and the overlay
+            // An exception from QueryPolicyList is shown. The table is resized and the overlay
             // hidden whatever the outcome.
             Thread thread = new Thread(() =>
             {
@@ -318,6 +318,10 @@ namespace InsuranceBrowser
                 }
                 catch (Exception ex)
                 {
+                    this.BeginInvoke(new Action(() =>
+                    {
+                        MessageBox.Show(this, "查询异常: \r\n详情: " + ex.Message, "提示");
+                    }));
                 }
                 this.tableSiseChange();
                 this.HideLayer();
@@ -508,16 +512,20 @@ namespace InsuranceBrowser
                     commonResponse response = null;
                     try
                     {
-                        // A failed save is repeated once with the same arguments. If the second
-                        // attempt throws, the exception escapes this thread, because this lambda
-                        // has no outer handler.
+                        // A failed save is repeated once with the same arguments. A second failure
+                        // becomes the answer's message, so the row shows it as failed.
                         response = this.Service.save(data.WebData, data.Html, bdjson);
                     }
                     catch (Exception ex)
                     {
-                        // This retry sits inside the catch, so a second exception is not caught
-                        // here.
-                        response = this.Service.save(data.WebData, data.Html, bdjson);
+                        try
+                        {
+                            response = this.Service.save(data.WebData, data.Html, bdjson);
+                        }
+                        catch (Exception retryEx)
+                        {
+                            response = new commonResponse { message = retryEx.Message };
+                        }
                     }
 
                     // The stored message goes into the state cell's Data. Clicking column 8 shows
@@ -627,7 +635,7 @@ namespace InsuranceBrowser
                     }
                     if (data == null)
                     {
-                        this.lbState.Text = "";
+                        this.BeginInvoke(new Action(() => this.lbState.Text = ""));
                         this.BeginInvoke(new Action(() =>
                         {
                             MessageBox.Show(this, "获取数据为空:" + err, "提示");
@@ -637,7 +645,7 @@ namespace InsuranceBrowser
                     }
                     extinfo.insuranceType = data.InsuranceType;
                     string bdjson = JsonConvert.SerializeObject(extinfo);
-                    this.lbState.Text = "正在上传数据";
+                    this.BeginInvoke(new Action(() => this.lbState.Text = "正在上传数据"));
                     commonResponse response = null;
                     try
                     {
@@ -647,7 +655,7 @@ namespace InsuranceBrowser
                     {
                         response = this.Service.save(data.WebData, data.Html, bdjson);
                     }
-                    this.lbState.Visible = false;
+                    this.BeginInvoke(new Action(() => this.lbState.Visible = false));
 
                     string msg = response.message + "\r\n\r\n\r\n\r\n\r\n\r\n\r\n\r\n\r\n\r\n\r\n\r\n" +
                         "其他信息\r\n" +
@@ -657,13 +665,12 @@ namespace InsuranceBrowser
                         data.WebData + "\r\n\r\n\r\n\r\n\r\n\r\n" +
                         "====================BaoDanInfoExt===================\r\n" +
                         bdjson;
-                    // This dialog is shown directly from the worker thread, unlike the error
-                    // paths, which use BeginInvoke.
-                    new InsuranceBrowser.CatchPolicy.MsgBox()
+                    // The label and this dialog belong to the UI thread, as on the error paths.
+                    this.BeginInvoke(new Action(() => new InsuranceBrowser.CatchPolicy.MsgBox()
                     {
                         Msg = ((response.reposecode == 1) ? "上传成功\r\n" : "上传失败\r\n") + msg,
                         Remark = this.insCompInfo.CompName
-                    }.ShowDialog(this);
+                    }.ShowDialog(this)));
                 }
                 catch (Exception ex)
                 {
@@ -921,7 +928,15 @@ namespace InsuranceBrowser
                                 }
                                 catch (Exception ex)
                                 {
-                                    response = this.Service.save(data.WebData, data.Html, bdjson);
+                                    // A second failure marks the row failed, and the batch goes on.
+                                    try
+                                    {
+                                        response = this.Service.save(data.WebData, data.Html, bdjson);
+                                    }
+                                    catch (Exception retryEx)
+                                    {
+                                        response = new commonResponse { message = retryEx.Message };
+                                    }
                                 }
 
                                 if (response.reposecode == 1)
@@ -1030,10 +1045,9 @@ namespace InsuranceBrowser
             CloseHandle(ptr);
             using (FileStream stream = new FileStream(path, FileMode.Open, FileAccess.Read))
             {
-                // The exact, case-sensitive extension ".xlsx" picks the XSSF reader. Every other
-                // extension the filter admits, including ".XLSX" or ".xlsm", goes to the HSSF
-                // reader for the older binary format.
-                if (Path.GetExtension(path) == ".xlsx")
+                // Only ".xls", in any case, is the older binary format for the HSSF reader. Every
+                // other extension the filter admits, such as ".XLSX" or ".xlsm", is OOXML for XSSF.
+                if (!Path.GetExtension(path).Equals(".xls", StringComparison.OrdinalIgnoreCase))
                 {
                     work = new NPOI.XSSF.UserModel.XSSFWorkbook(stream);
                 }

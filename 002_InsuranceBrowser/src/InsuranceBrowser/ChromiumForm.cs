@@ -112,6 +112,12 @@ namespace InsuranceBrowser
         }
         private void webBrowser_LoadingStateChanged(object sender, LoadingStateChangedEventArgs args)
         {
+            // CEF raises its events on its own thread; the toolbar and this tab belong to the UI thread.
+            if (this.InvokeRequired)
+            {
+                this.BeginInvoke(new Action(() => webBrowser_LoadingStateChanged(sender, args)));
+                return;
+            }
             MainForm mainForm = this.MdiParent as MainForm;
             // Only the active tab drives the shared back/forward buttons, so a load finishing in a
             // background tab does not change them.
@@ -129,16 +135,29 @@ namespace InsuranceBrowser
 
         private  void webBrowser_TitleChanged(object sender, TitleChangedEventArgs args)
         {
+            if (this.InvokeRequired)
+            {
+                this.BeginInvoke(new Action(() => webBrowser_TitleChanged(sender, args)));
+                return;
+            }
             this.Text = args.Title;
         }
 
         private void webBrowser_StatusMessage(object sender, StatusMessageEventArgs args)
         {
+            if (this.InvokeRequired)
+            {
+                this.BeginInvoke(new Action(() => webBrowser_StatusMessage(sender, args)));
+                return;
+            }
             toolStripStatusLabel.Text = args.Value;
         }
 
         private void OnLoadError(object sender, LoadErrorEventArgs args)
         {
+            // A download or a new navigation aborts the load; that is no error to show.
+            if (args.ErrorCode == CefErrorCode.Aborted)
+                return;
             MessageBox.Show(args.ErrorText);
         }
         #endregion
@@ -260,9 +279,9 @@ namespace InsuranceBrowser
                 if (!IsLoginAddress(this.webBrowser.Address))
                     return;
                 // The script stops quietly unless the user field, jQuery, angular and a password
-                // input are all present. Credentials arrive as "user;password". Both the inputs
-                // and the angular scope model are set, because a jQuery .val() alone fires no
-                // input event for angular.
+                // input are all present. Credentials arrive as "user;password" and are split at the
+                // first ";", so the password may hold one. Both the inputs and the angular scope
+                // model are set, because a jQuery .val() alone fires no input event for angular.
                 string js = @"
 !function () {
   var userName = document.getElementById('userName')
@@ -282,8 +301,8 @@ namespace InsuranceBrowser
   var element = document.getElementById('home');
   var scope = angular.element(element).scope();
 
-  var password = $('input[type=password]').val(up.split(';')[1]);
-  scope.loginCredential.pwd =up.split(';')[1];
+  var password = $('input[type=password]').val(up.substring(up.indexOf(';') + 1));
+  scope.loginCredential.pwd =up.substring(up.indexOf(';') + 1);
   $('#userName').val(up.split(';')[0]);
   scope.loginCredential.userCode = up.split(';')[0];
 }();

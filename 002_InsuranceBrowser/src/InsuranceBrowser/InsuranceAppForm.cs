@@ -23,6 +23,7 @@ namespace InsuranceBrowser
         public int CompId { get; set; }
         public DefaultConfig defaultConfig;
         private bool isExit;
+        private bool isDefaultOpenBound;
         public TextBox AddressBar;
 
         public InsuranceAppForm()
@@ -35,14 +36,13 @@ namespace InsuranceBrowser
             try
             {
                 initWeb();
-                // The config is created after the browser. If initWeb throws, the empty catch
-                // leaves defaultConfig null, and the menu and launch code that uses it will then
-                // fail.
+                // The config is created after the browser. If either throws, the error is shown;
+                // defaultConfig then stays null.
                 defaultConfig = new DefaultConfig(MyApplication.UserInfo.manNo);
             }
-            catch
+            catch (Exception ex)
             {
-
+                MessageBox.Show(ex.Message, "异常");
             }
         }
         private void initWeb()
@@ -122,7 +122,7 @@ namespace InsuranceBrowser
             {
                 isExit = true;
                 IntPtr iptr = WcfServer.GetSevice().GetClientHandle();
-                if (this.Handle != IntPtr.Zero)
+                if (iptr != IntPtr.Zero)
                 {
                     // cData is the byte length of "closeClient" in the default encoding plus one
                     // for a terminator. Here that is 11 + 1 = 12.
@@ -183,18 +183,22 @@ namespace InsuranceBrowser
             // deserializing.
             Process.Start(Application.ExecutablePath, System.Web.HttpUtility.UrlEncode(jsonArgs));
         }
-        public void StartWebOnIEToolBar()
+        /// <summary>
+        /// False when no company was chosen, so IE was not started.
+        /// </summary>
+        public bool StartWebOnIEToolBar()
         {
             int curSelectedComp = this.getCompIndexByCompId(CompId);
             if (curSelectedComp < 0)
-                return;
+                return false;
             InsCompInfo compInfo = getCompInfo(curSelectedComp);
             if (compInfo == null)
-                return;
+                return false;
             // Hands the chosen company to the WCF service before asking it to start IE, so the IE
             // side can read it.
             WcfServer.GetSevice().SaveInfo(null, compInfo);
             WcfServer.GetSevice().StartIE(true);
+            return true;
         }
         public void StartWebOnIE()
         {
@@ -223,7 +227,7 @@ namespace InsuranceBrowser
         }
         private void menuStartIEToolBar_Click(object sender, EventArgs e)
         {
-            StartWebOnIEToolBar();
+            if (StartWebOnIEToolBar())
 
                 // After IE starts, the main window is minimized to bring the IE window forward.
                 WindowsApi.ShowWindow(((MainForm)this.MdiParent).Handle, WindowsApi.SW_SHOWMINIMIZED);
@@ -289,6 +293,7 @@ namespace InsuranceBrowser
                         urlSelect.comboBox.Items.Add(new ComboxItem(channels[i].channelName, i.ToString()));
                     }
                     urlSelect.ShowDialog(this);
+                    urlSelect.Dispose();
                     if (urlSelect.DialogResult != DialogResult.OK)
                         return null;
                     // The combo items were added in channel order, so the dialog index is the
@@ -301,10 +306,15 @@ namespace InsuranceBrowser
                     }
                 }
             }
+            else if (channels.Length == 1)
+            {
+                // A single channel is used without asking.
+                channel = channels[0];
+            }
             else
             {
-                // A single channel is used without asking. An empty channel list fails here.
-                channel = channels[0];
+                MessageBox.Show("未配置保险公司网址, 请到保险应用服务平台/基础信息设置/保险公司管理, 选中该保险公司-->点击修改-->添加网址", "提示");
+                return null;
             }
             InsCompInfo compInfo = new InsCompInfo()
             {
@@ -369,6 +379,8 @@ namespace InsuranceBrowser
                         urlSelect.comboBox.Items.Add(new InsuranceHelper.ComboxItem(result[i].key.urlName, i.ToString()));
                     }
                     urlSelect.ShowDialog(this);
+                    // Its answer stays readable once the dialog is released.
+                    urlSelect.Dispose();
                     if (urlSelect.DialogResult != DialogResult.OK)
                         return null;
                     index = urlSelect.Index;
@@ -377,7 +389,6 @@ namespace InsuranceBrowser
                         defaultConfig.SetDefaultUrl(compInfo.ChannelId.ToString(), result[index].key.id);
                         defaultConfig.Save();
                     }
-                    urlSelect.Dispose();
                 }
 
             }
@@ -503,6 +514,7 @@ namespace InsuranceBrowser
 
         private void menuDefaultChannel_DropDownOpening(object sender, EventArgs e)
         {
+            this.menuDefaultChannel.DropDown.MouseLeave -= new System.EventHandler(this.onItemMouseLeave);
             this.menuDefaultChannel.DropDown.MouseLeave += new System.EventHandler(this.onItemMouseLeave);
             // Builds the channel, URL and account tree once per menu opening. ContextMenu_Closing
             // empties it again.
@@ -554,9 +566,9 @@ namespace InsuranceBrowser
                     if (details == null || details.Length == 0)
                     {
                         MessageBox.Show("未配置保险公司网址, 请到保险应用服务平台/基础信息设置/保险公司管理, 选中该保险公司-->点击修改-->添加网址", "提示");
-                        // Leaves the whole build early. Later channels and the "清除默认渠道" item are
-                        // then not added for this opening.
-                        return;
+                        // Skips this channel's URLs; later channels and the "清除默认渠道" item are
+                        // still added.
+                        continue;
                     }
                     var urls = from x in details
                                group x by new { id = x.id, urlName = x.urlName, compUrls = x.compUrls, clientCode = x.clientCode, proxyIp = x.proxyIp, port = x.port } into g
@@ -659,6 +671,7 @@ namespace InsuranceBrowser
             string compid =  this.CompId.ToString();
             //当前保险公司的默认打开方式
             string defaultOption = defaultConfig.GetDefaultOptionName(compid);
+            this.menuDefaultOpen.DropDown.MouseLeave -= new System.EventHandler(this.onItemMouseLeave);
             this.menuDefaultOpen.DropDown.MouseLeave += new System.EventHandler(this.onItemMouseLeave);
             foreach (ToolStripMenuItem item in this.menuDefaultOpen.DropDownItems)
             {
@@ -672,6 +685,9 @@ namespace InsuranceBrowser
                 {
                     item.Checked = false;
                 }
+                // The items stay from one opening to the next, so they get the handler once.
+                if (this.isDefaultOpenBound)
+                    continue;
                 // Checking an option unchecks its siblings and stores it as the default. An
                 // unchecked item stores nothing.
                 item.CheckedChanged += (a, b) =>
@@ -689,6 +705,7 @@ namespace InsuranceBrowser
                     }
                 };
             }
+            this.isDefaultOpenBound = true;
         }
         #endregion
     }

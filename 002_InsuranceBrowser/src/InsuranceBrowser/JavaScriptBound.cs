@@ -79,8 +79,10 @@ namespace InsuranceBrowser
         private string md5(string str)
         {
             var bytes = Encoding.Default.GetBytes(str);
-            MD5CryptoServiceProvider md5 = new System.Security.Cryptography.MD5CryptoServiceProvider();
-            return BitConverter.ToString(md5.ComputeHash(bytes)).Replace("-", "");
+            using (MD5CryptoServiceProvider md5 = new System.Security.Cryptography.MD5CryptoServiceProvider())
+            {
+                return BitConverter.ToString(md5.ComputeHash(bytes)).Replace("-", "");
+            }
         }
 
     }

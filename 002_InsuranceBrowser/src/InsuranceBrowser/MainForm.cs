@@ -327,8 +327,8 @@ namespace InsuranceBrowser
         {
             if (MessageBox.Show("这将会清除所有默认设置(包括所有保险公司的默认渠道,网址,密码)\r\n\r\n如果只是想清除部分默认设置,请到欢迎界面选择需要修改的保险公司图标,点击鼠标右键进行相关操作\r\n\r\n确定清除?", "提示", MessageBoxButtons.OKCancel, MessageBoxIcon.Question) == DialogResult.OK)
             {
-                // UserInfo must already be set by onInitData, or this line throws.
-                DefaultConfig config = new DefaultConfig(MyApplication.UserInfo.manNo);
+                // Delete removes every user's defaults, so it needs no signed-in user.
+                DefaultConfig config = new DefaultConfig(MyApplication.UserInfo?.manNo);
                 config.Delete();
             }
         }
@@ -338,6 +338,7 @@ namespace InsuranceBrowser
             Process lp = new Process();
             lp.StartInfo = new ProcessStartInfo("rundll32.exe", "shell32.dll,Control_RunDLL   inetcpl.cpl");
             lp.Start();
+            lp.Dispose();
         }
 
         private void btnRunScript_Click(object sender, EventArgs e)
@@ -410,7 +411,7 @@ namespace InsuranceBrowser
 
         /// <summary>
         /// This may run off the UI thread, so visibility is set through Invoke. panelTopSizeChange
-        /// is called afterwards, on the calling thread, and also runs when the check throws.
+        /// is invoked afterwards too, and also runs when the check throws.
         /// </summary>
         public void checkData()
         {
@@ -443,7 +444,7 @@ namespace InsuranceBrowser
                 MessageBox.Show(exception.Message,"异常");
             }
 
-            panelTopSizeChange();
+            this.Invoke(new Action(panelTopSizeChange));
         }
 
         public int GetToolBarHeight()
@@ -518,7 +519,17 @@ namespace InsuranceBrowser
 
         private void lbCompAndChannel_Click(object sender, EventArgs e)
         {
-            IntPtr handle = WcfServer.GetSevice().GetInsuranceBrowserHandle();
+            IntPtr handle;
+            try
+            {
+                handle = WcfServer.GetSevice().GetInsuranceBrowserHandle();
+            }
+            catch (Exception ex)
+            {
+                // The login client is gone or faulted: say so instead of ending the program.
+                MessageBox.Show(ex.Message, "异常");
+                return;
+            }
 
             if (handle != IntPtr.Zero)
             {

@@ -85,6 +85,8 @@ namespace InsuranceBrowser
             float hy = Size.Height;//当前高
             e.Graphics.DrawRectangle(p, 0, 0, wx, hy);
             e.Graphics.FillRectangle(b, 0, 0, wx, hy);
+            p.Dispose();
+            b.Dispose();
         }
 
         //重载CreateParams方法

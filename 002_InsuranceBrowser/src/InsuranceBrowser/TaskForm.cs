@@ -19,7 +19,8 @@ namespace InsuranceBrowser
     public partial class TaskForm : ZXCL.WinFormUI.ZForm
     {
         /// <summary>
-        /// One pending quote task. Its position in taskInfoList matches its table row index.
+        /// One pending quote task. Its position in taskInfoList is the number in its row's first
+        /// cell, which stays with the row when the table is sorted.
         /// </summary>
         private class TaskInfo
         {
@@ -107,7 +108,7 @@ namespace InsuranceBrowser
             {
                 return;
             }
-            int rowIndex = table1.SelectedIndicies[0]; //row index starts from 0
+            int rowIndex = int.Parse(table1.TableModel.Rows[table1.SelectedIndicies[0]].Cells[0].Text); //task index starts from 0
             if (rowIndex == curIndex)
             {
                 return;
@@ -115,8 +116,10 @@ namespace InsuranceBrowser
             curIndex = rowIndex;
 
             ///清除上一个
-            foreach (var item in panel1.Controls)
+            // A copy, as each Dispose takes the picture out of panel1.Controls; the photos go too.
+            foreach (var item in panel1.Controls.Cast<Control>().ToArray())
             {
+                (item as PictureBox)?.Image?.Dispose();
                 ((Control)item).Dispose();
             }
             panel1.Controls.Clear();
@@ -225,8 +228,8 @@ namespace InsuranceBrowser
         void initHttpClient()
         {
             httpClient = new HttpClient();
-            // 设置返回流的最大字节数
-            httpClient.MaxResponseContentBufferSize = 256000L;
+            // 设置返回流的最大字节数 (照片常大于 256K, 故取最大值)
+            httpClient.MaxResponseContentBufferSize = int.MaxValue;
             // 设置请求头信息
             httpClient.DefaultRequestHeaders.Add("user-agent", "Mozilla/4.0 (compatible; MSIE 8.0; Windows NT 6.1; WOW64; Trident/4.0; SLCC2; .NET CLR 2.0.50727; .NET CLR 3.5.30729; .NET CLR 3.0.30729; Media Center PC 6.0; .NET4.0C; .NET4.0E)");
             // 设置获取返回流的超时时间
@@ -238,8 +241,19 @@ namespace InsuranceBrowser
             initTable();
             initHttpClient();
             // Tasks are fetched on a background thread, so every control access in getTasks goes
-            // through Invoke.
-            Thread thd = new Thread(new ThreadStart(getTasks));
+            // through Invoke. A failure there is shown rather than ending the program.
+            Thread thd = new Thread(() =>
+            {
+                try
+                {
+                    getTasks();
+                }
+                catch (Exception ex)
+                {
+                    if (!this.IsDisposed)
+                        BeginInvoke(new Action(() => { lbState.Text = "获取任务失败: " + ex.GetBaseException().Message; }));
+                }
+            });
             thd.IsBackground = true;
             thd.Start();
         }
@@ -475,7 +489,7 @@ namespace InsuranceBrowser
         {
             lbState.Text = "正在提交...";
             Application.DoEvents();
-            submit(e.Row);
+            submit(int.Parse(table1.TableModel.Rows[e.Row].Cells[0].Text));
         }
         catch (System.Exception ee)
         {

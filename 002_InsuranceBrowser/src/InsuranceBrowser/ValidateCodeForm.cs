@@ -30,7 +30,8 @@ namespace InsuranceBrowser
         }
 
         /// <summary>
-        /// Returns null for bytes that do not decode, which leaves the picture empty.
+        /// Returns null for bytes that do not decode, which leaves the picture empty. The stream
+        /// stays open, as the bitmap reads from it for as long as it lives.
         /// </summary>
         System.Drawing.Bitmap ToImage(byte[] imageByte)
         {
@@ -38,7 +39,6 @@ namespace InsuranceBrowser
             {
                 System.IO.MemoryStream ms = new System.IO.MemoryStream(imageByte);
                 System.Drawing.Bitmap Temp = new System.Drawing.Bitmap(ms);
-                ms.Close();
                 return Temp;
             }
             catch (System.Exception)

@@ -121,6 +121,13 @@ namespace CefSharp
         public string Value { get; }
     }
 
+    /// <summary>Chromium's net error of a failed load; the stand-in's loads fail only as Failed.</summary>
+    public enum CefErrorCode
+    {
+        Failed = -2,
+        Aborted = -3
+    }
+
     public class LoadErrorEventArgs : EventArgs
     {
         public LoadErrorEventArgs(IBrowser browser, string errorText, string failedUrl)
@@ -130,6 +137,7 @@ namespace CefSharp
         public IBrowser Browser { get; }
         public string ErrorText { get; }
         public string FailedUrl { get; }
+        public CefErrorCode ErrorCode { get; } = CefErrorCode.Failed;
     }
 
     public class JavascriptResponse

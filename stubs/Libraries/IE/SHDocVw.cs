@@ -93,8 +93,9 @@ namespace SHDocVw
             _browser = browser;
         }
 
+        // The program's path as IE gives it, the file name in capitals.
         public string FullName { get; } = Path.Combine(Path.GetPathRoot(Environment.CurrentDirectory),
-            "Program Files", "Internet Explorer", "iexplore.exe");
+            "Program Files", "Internet Explorer", "IEXPLORE.EXE");
         public int HWND => _browser.HWND;
         public string LocationURL => _browser.LocationURL;
         public object Document => _browser.Document;

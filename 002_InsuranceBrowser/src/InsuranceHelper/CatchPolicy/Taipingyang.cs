@@ -44,8 +44,7 @@ namespace InsuranceHelper.CatchPolicy
 
         bool ICatchPolicy.Login()
         {
-            MyLogin();
-            return true;
+            return MyLogin();
         }
 
         CatchResultData ICatchPolicy.QueryPolicyDetail(int id)
