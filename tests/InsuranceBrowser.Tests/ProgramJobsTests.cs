@@ -482,6 +482,16 @@ namespace InsuranceBrowser.Tests
             }
             Assert.Equal(asked + 1, Client.Calls.Count(c => c == "GetClientHandle()"));
             Assert.True(main.IsDisposed || !main.Visible);
+
+            // With the login client failing, the exit goes through all the same.
+            main = App.StartMain();
+            Client.Down = true;
+            using (new Dialogs(DialogResult.OK))
+            {
+                Ui.Open<InsuranceAppForm>().Close();
+                Ui.Pump();
+            }
+            Assert.True(main.IsDisposed || !main.Visible);
         });
 
         [Fact]

@@ -107,6 +107,14 @@ namespace InsuranceBrowser.Tests
             Ui.WaitFor(() => Client.Calls.Contains("StartIE(True)"), "IE toolbar start");
             Assert.Contains("SaveInfo(保险1," + App.Site("pa") + "login?u=u1)", Client.Calls);
             Assert.DoesNotContain(main.MdiChildren, f => f is CsExWBFrom);
+
+            // With the login client failing, the right menu's IE浏览器 says so and the program goes on.
+            Client.Down = true;
+            using (var dialogs = new Dialogs())
+            {
+                Priv.Click(Ui.Open<InsuranceAppForm>(), "menuStartIEToolBar_Click");
+                Assert.Contains("登录客户端故障", Assert.Single(dialogs.Texts));
+            }
         });
 
         [Fact]

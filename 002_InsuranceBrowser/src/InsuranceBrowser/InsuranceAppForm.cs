@@ -121,7 +121,15 @@ namespace InsuranceBrowser
             if (MessageBox.Show("确定退出 出单工作台?", "提示", MessageBoxButtons.OKCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.OK)
             {
                 isExit = true;
-                IntPtr iptr = WcfServer.GetSevice().GetClientHandle();
+                IntPtr iptr = IntPtr.Zero;
+                try
+                {
+                    iptr = WcfServer.GetSevice().GetClientHandle();
+                }
+                catch (Exception)
+                {
+                    // The login client is gone or faulted: there is none to tell, and the exit goes on.
+                }
                 if (iptr != IntPtr.Zero)
                 {
                     // cData is the byte length of "closeClient" in the default encoding plus one
@@ -184,7 +192,7 @@ namespace InsuranceBrowser
             Process.Start(Application.ExecutablePath, System.Web.HttpUtility.UrlEncode(jsonArgs));
         }
         /// <summary>
-        /// False when no company was chosen, so IE was not started.
+        /// False when no company was chosen or the login client failed, so IE was not started.
         /// </summary>
         public bool StartWebOnIEToolBar()
         {
@@ -196,8 +204,16 @@ namespace InsuranceBrowser
                 return false;
             // Hands the chosen company to the WCF service before asking it to start IE, so the IE
             // side can read it.
-            WcfServer.GetSevice().SaveInfo(null, compInfo);
-            WcfServer.GetSevice().StartIE(true);
+            try
+            {
+                WcfServer.GetSevice().SaveInfo(null, compInfo);
+                WcfServer.GetSevice().StartIE(true);
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message, "异常");
+                return false;
+            }
             return true;
         }
         public void StartWebOnIE()
