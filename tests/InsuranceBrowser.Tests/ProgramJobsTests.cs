@@ -310,9 +310,9 @@ namespace InsuranceBrowser.Tests
                 + "\"fileUrls\":[\"http://uat.quote-platform.example/photo/1.png\"]},"
                 + "{\"serviceId\":\"s2\",\"taskType\":\"1\",\"taskId\":\"T200\",\"frmNo\":\"VIN0\",\"fileUrls\":[\"http://uat.quote-platform.example/photo/2.png\"]}]})"));
             // A photo as a camera gives it, over 256000 bytes.
-            var png = new MemoryStream();
-            new System.Drawing.Bitmap(400, 300).Save(png, System.Drawing.Imaging.ImageFormat.Bmp);
-            World.On("http://uat.quote-platform.example/photo/", r => new Reply { ContentType = "image/png", Body = png.ToArray() });
+            var photo = new MemoryStream();
+            new System.Drawing.Bitmap(400, 300).Save(photo, System.Drawing.Imaging.ImageFormat.Bmp);
+            World.On("http://uat.quote-platform.example/photo/", r => new Reply { ContentType = "image/bmp", Body = photo.ToArray() });
             World.OnHtml(App.Site("pa"), "<html><body><input id=\"quoteNo\" value=\"Q1\"><input id=\"totalPremium\" value=\"3200\"></body></html>");
             MainForm main = App.StartMain();
             App.StartWeb(1);
