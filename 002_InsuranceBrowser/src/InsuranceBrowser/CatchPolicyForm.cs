@@ -635,9 +635,9 @@ namespace InsuranceBrowser
                     }
                     if (data == null)
                     {
-                        this.BeginInvoke(new Action(() => this.lbState.Text = ""));
                         this.BeginInvoke(new Action(() =>
                         {
+                            this.lbState.Text = "";
                             MessageBox.Show(this, "获取数据为空:" + err, "提示");
                         }));
                         this.HideLayer();
