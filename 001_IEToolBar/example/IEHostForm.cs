@@ -37,10 +37,7 @@ namespace IEToolBarExample
                 url = "about:blank";
             }
             object empty = Type.Missing;
-            object empty2 = Type.Missing;
-            object empty3 = Type.Missing;
-            object empty4 = Type.Missing;
-            this.browser.Navigate(url, ref empty, ref empty2, ref empty3, ref empty4);
+            this.browser.Navigate(url, ref empty, ref empty, ref empty, ref empty);
         }
     }
 }

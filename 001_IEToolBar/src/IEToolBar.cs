@@ -76,8 +76,7 @@ namespace IEToolBar
         public void Submit(string tbdNo, string bdNo, string insType)
         {
             InsuranceHelper.UpdateUI.OnProcessCompanyUI(this.document);
-            bool flag = this.sub != null && !this.sub.IsDisposed;
-            if (flag)
+            if (this.sub != null && !this.sub.IsDisposed)
             {
                 this.sub.Close();
             }
@@ -93,8 +92,7 @@ namespace IEToolBar
         public void Submit2(string tbdNo, string bdNo, string insType, string applyMan, string carNo)
         {
             InsuranceHelper.UpdateUI.OnProcessCompanyUI(this.document);
-            bool flag = this.sub != null && !this.sub.IsDisposed;
-            if (flag)
+            if (this.sub != null && !this.sub.IsDisposed)
             {
                 this.sub.Close();
             }
@@ -112,8 +110,7 @@ namespace IEToolBar
         public void Submit3(string tbdNo, string bdNo, string insType, string applyMan, string carNo, string date)
         {
             InsuranceHelper.UpdateUI.OnProcessCompanyUI(this.document);
-            bool flag = this.sub != null && !this.sub.IsDisposed;
-            if (flag)
+            if (this.sub != null && !this.sub.IsDisposed)
             {
                 this.sub.Close();
             }
@@ -132,8 +129,7 @@ namespace IEToolBar
         public void Submit4(string tbdNo, string bdNo, string insType, string other)
         {
             InsuranceHelper.UpdateUI.OnProcessCompanyUI(this.document);
-            bool flag = this.sub != null && !this.sub.IsDisposed;
-            if (flag)
+            if (this.sub != null && !this.sub.IsDisposed)
             {
                 this.sub.Close();
             }
@@ -155,8 +151,7 @@ namespace IEToolBar
             {
                 try
                 {
-                    bool flag = Path.GetFileName(current.FullName).Equals("iexplore.exe", StringComparison.OrdinalIgnoreCase) && current.HWND == this.Explorer.HWND && current.LocationURL != "about:blank";
-                    if (flag)
+                    if (Path.GetFileName(current.FullName).Equals("iexplore.exe", StringComparison.OrdinalIgnoreCase) && current.HWND == this.Explorer.HWND && current.LocationURL != "about:blank")
                     {
                         current.Quit();
                     }
@@ -169,22 +164,19 @@ namespace IEToolBar
 
         private void explorer_Complete(object pDisp, ref object URL)
         {
-            bool flag = this.Explorer.ReadyState == tagREADYSTATE.READYSTATE_COMPLETE;
-            if (flag)
+            if (this.Explorer.ReadyState == tagREADYSTATE.READYSTATE_COMPLETE)
             {
                 try
                 {
                     this.document = (this.Explorer.Document as HTMLDocument);
-                    bool flag2 = this.document.title == this.guid;
-                    if (flag2)
+                    if (this.document.title == this.guid)
                     {
                         int parentHwnd = InsuranceHelper.WcfServer.GetSevice().GetFlag(this.Explorer.HWND);
                         foreach (InternetExplorer current in new ShellWindows())
                         {
                             try
                             {
-                                bool flag4 = Path.GetFileName(current.FullName).ToLower().Equals("iexplore.exe") && current.HWND == parentHwnd && ((HTMLDocument)current.Document).title != this.guid;
-                                if (flag4)
+                                if (Path.GetFileName(current.FullName).ToLower().Equals("iexplore.exe") && current.HWND == parentHwnd && ((HTMLDocument)current.Document).title != this.guid)
                                 {
                                     current.Quit();
                                 }
@@ -193,26 +185,18 @@ namespace IEToolBar
                             {
                             }
                         }
-                        bool flag5 = MyApplication.CurInsCompInfo != null;
-                        if (flag5)
+                        if (MyApplication.CurInsCompInfo != null)
                         {
                             LoginPage.CanInput = true;
-                            SHDocVw.WebBrowserClass browser = this.Explorer;
-                            string compUrl = MyApplication.CurInsCompInfo.CompUrl;
                             object empty = Type.Missing;
-                            object empty2 = Type.Missing;
-                            object empty3 = Type.Missing;
-                            object empty4 = Type.Missing;
-                            browser.Navigate(compUrl, ref empty, ref empty2, ref empty3, ref empty4);
+                            this.Explorer.Navigate(MyApplication.CurInsCompInfo.CompUrl, ref empty, ref empty, ref empty, ref empty);
                         }
                     }
-                    bool run = this.isRun;
-                    if (run)
+                    if (this.isRun)
                     {
                         IExpando iExpando = (IExpando)this.document.parentWindow;
                         PropertyInfo propertyInfo = iExpando.GetProperty("myExtension", BindingFlags.Default);
-                        bool flag8 = propertyInfo == null;
-                        if (flag8)
+                        if (propertyInfo == null)
                         {
                             propertyInfo = iExpando.AddProperty("myExtension");
                         }
@@ -238,8 +222,7 @@ namespace IEToolBar
         {
             try
             {
-                bool flag = new CacheData(MyApplication.UserInfo.manNo).CheckData();
-                if (flag)
+                if (new CacheData(MyApplication.UserInfo.manNo).CheckData())
                 {
                     base.Invoke(new Action(delegate
                     {
@@ -273,23 +256,19 @@ namespace IEToolBar
                 catch
                 {
                 }
-                bool flag = MyApplication.CurInsCompInfo != null;
-                if (flag)
+                if (MyApplication.CurInsCompInfo != null)
                 {
                     this.lbCompAndChannel.Text = MyApplication.CurInsCompInfo.CompName + " - " + MyApplication.CurInsCompInfo.ChannelName;
                 }
-                bool flag2 = MyApplication.UserInfo != null;
-                if (flag2)
+                if (MyApplication.UserInfo != null)
                 {
                     this.lbUser.Text = MyApplication.UserInfo.name + " _ " + MyApplication.CustomizeInfo?.CompCode;
                 }
-                bool flag3 = MyApplication.CustomizeInfo != null;
-                if (flag3)
+                if (MyApplication.CustomizeInfo != null)
                 {
                     this.lbVersion.Text = "出单工作台 " + MyApplication.CustomizeInfo.Version;
                 }
-                bool flag4 = MyApplication.CurInsCompInfo != null && MyApplication.CustomizeInfo != null && MyApplication.CustomizeInfo.DzControl;
-                if (flag4)
+                if (MyApplication.CurInsCompInfo != null && MyApplication.CustomizeInfo != null && MyApplication.CustomizeInfo.DzControl)
                 {
                     MyApplication.CustomizeInfo.MustYsNo = (MyApplication.CurInsCompInfo.HasYsNo == "1");
                     MyApplication.CustomizeInfo.MustFpNo = (MyApplication.CurInsCompInfo.HasFpNo == "1");
@@ -299,16 +278,10 @@ namespace IEToolBar
                 this.checkData();
                 try
                 {
-                    bool flag5 = ((HTMLDocument)this.Explorer.Document).title.Equals(this.guid) && MyApplication.CurInsCompInfo != null;
-                    if (flag5)
+                    if (((HTMLDocument)this.Explorer.Document).title.Equals(this.guid) && MyApplication.CurInsCompInfo != null)
                     {
-                        SHDocVw.WebBrowserClass browser = this.Explorer;
-                        string compUrl = MyApplication.CurInsCompInfo.CompUrl;
                         object empty = Type.Missing;
-                        object empty2 = Type.Missing;
-                        object empty3 = Type.Missing;
-                        object empty4 = Type.Missing;
-                        browser.Navigate(compUrl, ref empty, ref empty2, ref empty3, ref empty4);
+                        this.Explorer.Navigate(MyApplication.CurInsCompInfo.CompUrl, ref empty, ref empty, ref empty, ref empty);
                     }
                 }
                 catch
@@ -325,8 +298,7 @@ namespace IEToolBar
         {
             try
             {
-                bool flag = !this.checkLogin();
-                if (!flag)
+                if (this.checkLogin())
                 {
                     this.gotoInsCenter();
                 }
@@ -339,52 +311,39 @@ namespace IEToolBar
         private void gotoInsCenter()
         {
             IntPtr insuranceBrowserHandle = InsuranceHelper.WcfServer.GetSevice().GetInsuranceBrowserHandle();
-            bool flag = insuranceBrowserHandle != System.IntPtr.Zero;
-            if (flag)
+            if (insuranceBrowserHandle != System.IntPtr.Zero)
             {
-                InsuranceHelper.WindowsApi.ShowWindow(new IntPtr(this.Explorer.HWND), 2);
-                InsuranceHelper.WindowsApi.ShowWindow(insuranceBrowserHandle, 3);
+                InsuranceHelper.WindowsApi.ShowWindow(new IntPtr(this.Explorer.HWND), WindowsApi.SW_SHOWMINIMIZED);
+                InsuranceHelper.WindowsApi.ShowWindow(insuranceBrowserHandle, (int)WindowsApi.ShowCommands.SW_SHOWMAXIMIZED);
                 int cData = Encoding.Default.GetBytes("gotoInsCenter").Length;
                 WindowsApi.COPYDATASTRUCT copyDataStruct = default(WindowsApi.COPYDATASTRUCT);
                 copyDataStruct.dwData = (System.IntPtr)100;
                 copyDataStruct.lpData = "gotoInsCenter";
                 copyDataStruct.cData = cData + 1;
-                InsuranceHelper.WindowsApi.SendMessage((int)insuranceBrowserHandle, 74, 0, ref copyDataStruct);
+                InsuranceHelper.WindowsApi.SendMessage((int)insuranceBrowserHandle, WindowsApi.WM_COPYDATA, 0, ref copyDataStruct);
             }
         }
 
         private void onChangedCompany()
         {
             bool hasMegerActivex = false;
-            bool flag = ((HTMLDocument)this.Explorer.Document).title == this.guid;
-            if (flag)
+            if (((HTMLDocument)this.Explorer.Document).title == this.guid)
             {
                 hasMegerActivex = true;
             }
             Dictionary<string, string> dictionary = InsuranceHelper.WcfServer.GetSevice().ChooseCompany(hasMegerActivex);
-            bool flag2 = dictionary["isOK"] == "true";
-            if (flag2)
+            if (dictionary["isOK"] == "true")
             {
-                bool flag3 = !hasMegerActivex;
-                if (flag3)
+                if (!hasMegerActivex)
                 {
-                    SHDocVw.WebBrowserClass browser = this.Explorer;
-                    string toUrl = dictionary["url"];
                     object flags = 1;
                     object empty = Type.Missing;
-                    object empty2 = Type.Missing;
-                    object empty3 = Type.Missing;
-                    browser.Navigate(toUrl, ref flags, ref empty, ref empty2, ref empty3);
+                    this.Explorer.Navigate(dictionary["url"], ref flags, ref empty, ref empty, ref empty);
                 }
                 else
                 {
-                    SHDocVw.WebBrowserClass browser = this.Explorer;
-                    string toUrl = dictionary["url"];
-                    object empty4 = Type.Missing;
-                    object empty5 = Type.Missing;
-                    object empty6 = Type.Missing;
-                    object empty7 = Type.Missing;
-                    browser.Navigate(toUrl, ref empty4, ref empty5, ref empty6, ref empty7);
+                    object empty = Type.Missing;
+                    this.Explorer.Navigate(dictionary["url"], ref empty, ref empty, ref empty, ref empty);
                 }
                 ((DispHTMLDocument)this.Explorer.Document).execCommand("ClearAuthenticationCache", false, null);
                 this.onInitData();
@@ -393,19 +352,12 @@ namespace IEToolBar
 
         private void btnHome_Click(object sender, EventArgs e)
         {
-            bool flag = !this.checkLogin();
-            if (!flag)
+            if (this.checkLogin())
             {
-                bool flag2 = MyApplication.CurInsCompInfo != null;
-                if (flag2)
+                if (MyApplication.CurInsCompInfo != null)
                 {
-                    SHDocVw.WebBrowserClass browser = this.Explorer;
-                    string compUrl = MyApplication.CurInsCompInfo.CompUrl;
                     object empty = Type.Missing;
-                    object empty2 = Type.Missing;
-                    object empty3 = Type.Missing;
-                    object empty4 = Type.Missing;
-                    browser.Navigate(compUrl, ref empty, ref empty2, ref empty3, ref empty4);
+                    this.Explorer.Navigate(MyApplication.CurInsCompInfo.CompUrl, ref empty, ref empty, ref empty, ref empty);
                     LoginPage.CanInput = true;
                     MyApplication.IsUploadPwd = true;
                 }
@@ -414,21 +366,17 @@ namespace IEToolBar
 
         private void btnSubmit_Click(object sender, EventArgs e)
         {
-            bool flag = !this.checkLogin();
-            if (!flag)
+            if (this.checkLogin())
             {
-                bool flag2 = MyApplication.CurInsCompInfo == null;
-                if (!flag2)
+                if (MyApplication.CurInsCompInfo != null)
                 {
                     InsuranceHelper.UpdateUI.OnProcessCompanyUI(this.document);
                     string clientCode = MyApplication.CurInsCompInfo.ClientCode;
-                    string text = clientCode;
-                    if (!(text == "gsc" || text == "gy" || text == "lb" || (text == "dh" && this.document.frames.length < 2)))
+                    if (!(clientCode == "gsc" || clientCode == "gy" || clientCode == "lb" || (clientCode == "dh" && this.document.frames.length < 2)))
                     {
-                        bool flag3 = this.sub != null && !this.sub.IsDisposed;
-                        if (flag3)
+                        if (this.sub != null && !this.sub.IsDisposed)
                         {
-                            InsuranceHelper.WindowsApi.ShowWindow(this.sub.Handle, 1);
+                            InsuranceHelper.WindowsApi.ShowWindow(this.sub.Handle, (int)WindowsApi.ShowCommands.SW_SHOWNORMAL);
                         }
                         else
                         {
@@ -440,10 +388,9 @@ namespace IEToolBar
                     }
                     else
                     {
-                        bool flag4 = this.selectWin != null && !this.selectWin.IsDisposed;
-                        if (flag4)
+                        if (this.selectWin != null && !this.selectWin.IsDisposed)
                         {
-                            InsuranceHelper.WindowsApi.ShowWindow(this.selectWin.Handle, 1);
+                            InsuranceHelper.WindowsApi.ShowWindow(this.selectWin.Handle, (int)WindowsApi.ShowCommands.SW_SHOWNORMAL);
                             WindowsApi.SetForegroundWindow(this.selectWin.Handle);
                         }
                         else
@@ -468,8 +415,7 @@ namespace IEToolBar
 
         private void btnSubmit_All_Click(object sender, EventArgs e)
         {
-            bool flag = !this.checkLogin();
-            if (!flag)
+            if (this.checkLogin())
             {
                 new SubmitWin_All
                 {
@@ -486,83 +432,69 @@ namespace IEToolBar
 
         private bool checkLogin()
         {
-            bool flag = !this.isStarted();
-            bool result;
-            if (flag)
+            if (!this.isStarted())
             {
-                bool flag2 = MessageBox.Show("当前未登录或未连接出单工作台, 是否现在登录?", "提示", MessageBoxButtons.OKCancel) == DialogResult.Cancel;
-                if (flag2)
+                if (MessageBox.Show("当前未登录或未连接出单工作台, 是否现在登录?", "提示", MessageBoxButtons.OKCancel) == DialogResult.Cancel)
                 {
-                    result = false;
-                    return result;
+                    return false;
                 }
-                string text = InsuranceHelper.Util.Path.GetDllPath() + "\\InsuranceClientX.exe";
-                bool flag3 = File.Exists(text);
-                if (flag3)
+                string clientPath = InsuranceHelper.Util.Path.GetDllPath() + "\\InsuranceClientX.exe";
+                if (File.Exists(clientPath))
                 {
-                    System.Diagnostics.Process.Start(text);
+                    System.Diagnostics.Process.Start(clientPath);
                 }
-                result = false;
+                return false;
             }
             else
             {
-                result = true;
+                return true;
             }
-            return result;
         }
 
         private bool isStarted()
         {
-            bool result;
             try
             {
-                bool flag = InsuranceHelper.WcfServer.GetSevice().GetClientHandle() != System.IntPtr.Zero;
-                if (flag)
+                if (InsuranceHelper.WcfServer.GetSevice().GetClientHandle() != System.IntPtr.Zero)
                 {
-                    result = true;
-                    return result;
+                    return true;
                 }
             }
             catch
             {
             }
-            result = false;
-            return result;
+            return false;
         }
 
-        private void toolStrip1_Resize(object sender, EventArgs e)
+        private void panelTop_Resize(object sender, EventArgs e)
         {
             this.toolChg();
         }
 
         private void toolChg()
         {
-            int num = 0;
+            int allItemsWidth = 0;
             foreach (ToolStripItem item in this.panelTop.Items)
             {
-                bool flag = item.Name != "lbSplit";
-                if (flag)
+                if (item.Name != "lbSplit")
                 {
-                    num += (item.Width + item.Margin.Horizontal);
+                    allItemsWidth += (item.Width + item.Margin.Horizontal);
                 }
             }
-            int num2 = this.panelTop.Width - num - 1;
-            bool visible = this.btnSubmit_All.Visible;
-            if (!visible)
+            int splitWidth = this.panelTop.Width - allItemsWidth - 1;
+            if (!this.btnSubmit_All.Visible)
             {
-                num2 += (this.btnSubmit_All.Width + this.btnSubmit_All.Margin.Horizontal);
+                splitWidth += (this.btnSubmit_All.Width + this.btnSubmit_All.Margin.Horizontal);
             }
-            bool flag2 = num2 >= 0;
-            if (flag2)
+            if (splitWidth >= 0)
             {
-                this.lbSplit.Width = num2;
+                this.lbSplit.Width = splitWidth;
             }
             else
             {
                 this.lbSplit.Width = 5;
             }
-            bool flag3 = this.panelTop.Visible && this.lbSplit.Width <= 5;
-            if (flag3)
+            if (this.panelTop.Visible && this.lbSplit.Width <= 5)
             {
                 this.panelTop.Visible = false;
                 this.panelTop.Visible = true;
@@ -571,7 +503,7 @@ namespace IEToolBar
 
         private void manage_Click(object sender, EventArgs e)
         {
-            InsuranceHelper.WindowsApi.ShowWindow(InsuranceHelper.WindowsApi.FindWindow(null, "INSMngWinShow"), 1);
+            InsuranceHelper.WindowsApi.ShowWindow(InsuranceHelper.WindowsApi.FindWindow(null, "INSMngWinShow"), (int)WindowsApi.ShowCommands.SW_SHOWNORMAL);
         }
 
         private void internetOption_Click(object sender, EventArgs e)
@@ -584,8 +516,7 @@ namespace IEToolBar
 
         private void cleanIECache_Click(object sender, EventArgs e)
         {
-            bool flag = MessageBox.Show("确定清除缓存?", "提示", MessageBoxButtons.YesNo) == DialogResult.Yes;
-            if (flag)
+            if (MessageBox.Show("确定清除缓存?", "提示", MessageBoxButtons.YesNo) == DialogResult.Yes)
             {
                 WindowsApi.ShellExecute(System.IntPtr.Zero, "open", "rundll32.exe", " InetCpl.cpl,ClearMyTracksByProcess 255", "", WindowsApi.ShowCommands.SW_HIDE);
             }
@@ -593,8 +524,7 @@ namespace IEToolBar
 
         private void btnMng_Click(object sender, EventArgs e)
         {
-            bool flag = MyApplication.CurInsCompInfo == null;
-            if (!flag)
+            if (MyApplication.CurInsCompInfo != null)
             {
                 new AccountMng("update").Show();
             }
@@ -607,34 +537,31 @@ namespace IEToolBar
 
         private void toolStripLabel1_Click(object sender, EventArgs e)
         {
-            bool flag = System.Diagnostics.Process.GetProcessesByName("InsuranceClientX").Length == 0;
-            if (flag)
+            if (System.Diagnostics.Process.GetProcessesByName("InsuranceClientX").Length == 0)
             {
-                string text = InsuranceHelper.Util.Path.GetDllPath() + "\\InsuranceClientX.exe";
-                bool flag2 = File.Exists(text);
-                if (flag2)
+                string clientPath = InsuranceHelper.Util.Path.GetDllPath() + "\\InsuranceClientX.exe";
+                if (File.Exists(clientPath))
                 {
-                    System.Diagnostics.Process.Start(text);
+                    System.Diagnostics.Process.Start(clientPath);
                 }
             }
             else
             {
-                InsuranceHelper.WindowsApi.ShowWindow(new IntPtr(this.Explorer.HWND), 2);
+                InsuranceHelper.WindowsApi.ShowWindow(new IntPtr(this.Explorer.HWND), WindowsApi.SW_SHOWMINIMIZED);
                 InsuranceHelper.WcfServer.GetSevice().StartIE(false);
             }
         }
 
-        private void testToolStripMenuItem_Click(object sender, EventArgs e)
+        private void btnRunScript_Click(object sender, EventArgs e)
         {
-            string text = "D:\\script\\script.js";
-            bool flag = !File.Exists(text);
-            if (flag)
+            string scriptPath = "D:\\script\\script.js";
+            if (!File.Exists(scriptPath))
             {
-                MessageBox.Show("脚本文件不存在\r\n目录:" + text);
+                MessageBox.Show("脚本文件不存在\r\n目录:" + scriptPath);
             }
             else
             {
-                StreamReader streamReader = new StreamReader(text);
+                StreamReader streamReader = new StreamReader(scriptPath);
                 string scriptCode = streamReader.ReadToEnd();
                 streamReader.Close();
                 ((HTMLDocument)this.Explorer.Document).parentWindow.execScript(scriptCode, "Javascript");
@@ -643,33 +570,28 @@ namespace IEToolBar
 
         private void setCookie()
         {
-            string text = "https://agent.insurer-one.example:10015/ddccallweb/";
-            string text2 = "domain=.insurer-one.example";
-            string text3 = "path=/";
-            string[] array = "SESSION_COOKIES_PLACEHOLDER".Split(new char[]
+            string url = "https://agent.insurer-one.example:10015/ddccallweb/";
+            string domain = "domain=.insurer-one.example";
+            string path = "path=/";
+            string[] cookies = "SESSION_COOKIES_PLACEHOLDER".Split(new char[]
             {
                 ';'
             });
-            foreach (string text4 in array)
+            foreach (string cookie in cookies)
             {
-                InsuranceHelper.WindowsApi.InternetSetCookieEx(text, null, string.Concat(new string[]
+                InsuranceHelper.WindowsApi.InternetSetCookieEx(url, null, string.Concat(new string[]
                 {
-                    text4,
+                    cookie,
                     ";",
-                    text2,
+                    domain,
                     ";",
-                    text3,
+                    path,
                     ";expires=",
                     DateTime.Now.AddMinutes(10.0).ToString("r")
                 }), 8192, 0);
             }
-            SHDocVw.WebBrowserClass browser = this.Explorer;
-            string uRL = text;
             object empty = Type.Missing;
-            object empty2 = Type.Missing;
-            object empty3 = Type.Missing;
-            object empty4 = Type.Missing;
-            browser.Navigate(uRL, ref empty, ref empty2, ref empty3, ref empty4);
+            this.Explorer.Navigate(url, ref empty, ref empty, ref empty, ref empty);
         }
 
         private void runScript()
@@ -681,40 +603,32 @@ namespace IEToolBar
         {
             string url = "https://portal.insurer-two.example:8443/app/saaUserPower/uKey.do";
             IEToolBar.InternetSetCookie(url, null, "carnet=COOKIE_PLACEHOLDER; domain=portal.insurer-two.example; path=/;");
-            SHDocVw.WebBrowserClass browser = this.Explorer;
             object empty = Type.Missing;
-            object empty2 = Type.Missing;
-            object empty3 = Type.Missing;
-            object empty4 = Type.Missing;
-            browser.Navigate(url, ref empty, ref empty2, ref empty3, ref empty4);
+            this.Explorer.Navigate(url, ref empty, ref empty, ref empty, ref empty);
         }
 
         private void btnSubForGB_Click(object sender, EventArgs e)
         {
-            bool flag = MyApplication.CurInsCompInfo == null;
-            if (!flag)
+            if (MyApplication.CurInsCompInfo != null)
             {
-                HTMLDocument hTMLDocument = this.Explorer.Document as HTMLDocument;
-                InsuranceHelper.UpdateUI.OnProcessCompanyUI(hTMLDocument);
-                bool flag2 = MyApplication.CurInsCompInfo.ItemMatchType == "1";
-                if (flag2)
+                HTMLDocument htmlDocument = this.Explorer.Document as HTMLDocument;
+                InsuranceHelper.UpdateUI.OnProcessCompanyUI(htmlDocument);
+                if (MyApplication.CurInsCompInfo.ItemMatchType == "1")
                 {
                     MessageBox.Show("暂不支持共保上传", "提示");
                 }
                 else
                 {
-                    bool hasGongBaoSubmit = InsuranceHelper.UpdateUI.UI.HasGongBaoSubmit;
-                    if (hasGongBaoSubmit)
+                    if (InsuranceHelper.UpdateUI.UI.HasGongBaoSubmit)
                     {
-                        bool flag3 = this.sub != null && !this.sub.IsDisposed;
-                        if (flag3)
+                        if (this.sub != null && !this.sub.IsDisposed)
                         {
-                            InsuranceHelper.WindowsApi.ShowWindow(this.sub.Handle, 1);
+                            InsuranceHelper.WindowsApi.ShowWindow(this.sub.Handle, (int)WindowsApi.ShowCommands.SW_SHOWNORMAL);
                         }
                         else
                         {
                             this.sub = new SubmitWin();
-                            this.sub.Document = hTMLDocument;
+                            this.sub.Document = htmlDocument;
                             this.sub.Handler = new Handler(this.checkData);
                             this.sub.IsGongbao = true;
                             this.sub.Show();
@@ -739,8 +653,7 @@ namespace IEToolBar
 
         protected override void Dispose(bool disposing)
         {
-            bool flag = disposing && this.components != null;
-            if (flag)
+            if (disposing && this.components != null)
             {
                 this.components.Dispose();
             }
@@ -796,7 +709,7 @@ namespace IEToolBar
             this.panelTop.Stretch = true;
             this.panelTop.TabIndex = 14;
             this.panelTop.Text = "toolStrip1";
-            this.panelTop.Resize += new EventHandler(this.toolStrip1_Resize);
+            this.panelTop.Resize += new EventHandler(this.panelTop_Resize);
             this.btnHome.Image = global::IEToolBar.Properties.Resources.home;
             this.btnHome.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.btnHome.Margin = new Padding(5, 1, 10, 2);
@@ -914,7 +827,7 @@ namespace IEToolBar
             this.btnRunScript.Size = new System.Drawing.Size(152, 22);
             this.btnRunScript.Text = "运行脚本";
             this.btnRunScript.Visible = false;
-            this.btnRunScript.Click += new EventHandler(this.testToolStripMenuItem_Click);
+            this.btnRunScript.Click += new EventHandler(this.btnRunScript_Click);
             this.toolStrip.AutoSize = false;
             this.toolStrip.BackColor = System.Drawing.Color.White;
             this.toolStrip.GripStyle = ToolStripGripStyle.Hidden;
@@ -956,7 +869,7 @@ namespace IEToolBar
             base.ResumeLayout(false);
         }
 
-        private void c()
+        private void hideToolBar()
         {
             for (int i = 0; i < 50; i++)
             {
