@@ -180,7 +180,7 @@ namespace InsuranceBrowser.Tests
             MainForm main = App.StartMain();
             using (var dialogs = new Dialogs())
             {
-                Priv.Click(main, "btnGoHmoe_Click");
+                Priv.Click(main, "btnGoHome_Click");
                 Assert.Equal(new[] { "请先选择保险公司" }, dialogs.Texts);
             }
 
@@ -202,7 +202,7 @@ namespace InsuranceBrowser.Tests
             Ui.WaitFor(() => Ui.Open<CatchPolicyForm>() != null, "catch centre");
             Ui.Open<CsExWBFrom>().Activate();
             Ui.Pump();
-            Priv.Click(main, "btnGoHmoe_Click");
+            Priv.Click(main, "btnGoHome_Click");
             App.WaitPage(web, home);
             Assert.Equal(new[] { typeof(CsExWBFrom), typeof(InsuranceAppForm) }, main.MdiChildren.Select(f => f.GetType()).OrderBy(t => t.Name));
         });

@@ -121,27 +121,27 @@ namespace InsuranceBrowser
             if (MessageBox.Show("确定退出 出单工作台?", "提示", MessageBoxButtons.OKCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.OK)
             {
                 isExit = true;
-                IntPtr iptr = IntPtr.Zero;
+                IntPtr clientHandle = IntPtr.Zero;
                 try
                 {
-                    iptr = WcfServer.GetSevice().GetClientHandle();
+                    clientHandle = WcfServer.GetSevice().GetClientHandle();
                 }
                 catch (Exception)
                 {
                     // The login client is gone or faulted: there is none to tell, and the exit goes on.
                 }
-                if (iptr != IntPtr.Zero)
+                if (clientHandle != IntPtr.Zero)
                 {
                     // cData is the byte length of "closeClient" in the default encoding plus one
                     // for a terminator. Here that is 11 + 1 = 12.
-                    int indentify = Encoding.Default.GetBytes("closeClient").Length;
-                    WindowsApi.COPYDATASTRUCT appleCopyDataStruct;
-                    appleCopyDataStruct.dwData = (IntPtr)100;
-                    appleCopyDataStruct.lpData = "closeClient";
-                    appleCopyDataStruct.cData = indentify + 1;
+                    int strLen = Encoding.Default.GetBytes("closeClient").Length;
+                    WindowsApi.COPYDATASTRUCT copyDataStruct;
+                    copyDataStruct.dwData = (IntPtr)100;
+                    copyDataStruct.lpData = "closeClient";
+                    copyDataStruct.cData = strLen + 1;
                     // Tells the client window, found through the WCF service handle, to close. The
                     // receiver recognises the message by dwData 100 and the text "closeClient".
-                    WindowsApi.SendMessage((int)iptr, WindowsApi.WM_COPYDATA, 0, ref appleCopyDataStruct);
+                    WindowsApi.SendMessage((int)clientHandle, WindowsApi.WM_COPYDATA, 0, ref copyDataStruct);
                 }
             }
             else
@@ -162,7 +162,7 @@ namespace InsuranceBrowser
             this.Activate();
             webBrowser.ExecuteScriptAsync("helperapi_gotoIns();");
         }
-        public void GotoTastCenter(string taskId_insId)
+        public void GotoTaskCenter(string taskId_insId)
         {
             this.Activate();
             // The id is JavaScript-string-encoded so that it stays inside the single-quoted
@@ -477,7 +477,7 @@ namespace InsuranceBrowser
             {
                 if (f is IWebOperation)
                 {
-                    (f as IWebOperation).ClearCache(); ;
+                    (f as IWebOperation).ClearCache();
                     f.Close();
                 }
             }

@@ -1,4 +1,5 @@
 using System;
+using System.Windows.Forms;
 using CefSharp;
 using CefSharp.WinForms;
 using InsuranceHelper;
@@ -17,15 +18,15 @@ namespace InsuranceBrowser
         {
             if (type == KeyType.RawKeyDown)
             {
-                if (windowsKeyCode == 123)
+                if (windowsKeyCode == (int)Keys.F12)
                 {
                     browser.ShowDevTools();
                 }
-                else if (windowsKeyCode == 116)
+                else if (windowsKeyCode == (int)Keys.F5)
                 {
                     browser.Reload();
                 }
-                else if (windowsKeyCode == 113)
+                else if (windowsKeyCode == (int)Keys.F2)
                 {
                     //显示隐藏地址栏
                     if (MyApplication.CustomizeInfo.IsTest)

@@ -20,7 +20,7 @@ namespace InsuranceBrowser
             this.btnBack = new System.Windows.Forms.ToolStripButton();
             this.btnForward = new System.Windows.Forms.ToolStripButton();
             this.btnRefresh = new System.Windows.Forms.ToolStripButton();
-            this.btnGoHmoe = new System.Windows.Forms.ToolStripButton();
+            this.btnGoHome = new System.Windows.Forms.ToolStripButton();
             this.lbCompAndChannel = new System.Windows.Forms.ToolStripLabel();
             this.lbSplit = new System.Windows.Forms.ToolStripLabel();
             this.btnSubmit = new System.Windows.Forms.ToolStripButton();
@@ -36,8 +36,8 @@ namespace InsuranceBrowser
             this.btnRestoreConfig = new System.Windows.Forms.ToolStripMenuItem();
             this.btnInternetOption = new System.Windows.Forms.ToolStripMenuItem();
             this.btnRunScript = new System.Windows.Forms.ToolStripMenuItem();
-            this.testToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.test2ToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.catchPolicyToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.taskToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.dockPanel = new WeifenLuo.WinFormsUI.Docking.DockPanel();
             this.vS2013LightTheme = new WeifenLuo.WinFormsUI.Docking.VS2013LightTheme();
             this.panelTop.SuspendLayout();
@@ -53,7 +53,7 @@ namespace InsuranceBrowser
             this.btnBack,
             this.btnForward,
             this.btnRefresh,
-            this.btnGoHmoe,
+            this.btnGoHome,
             this.lbCompAndChannel,
             this.lbSplit,
             this.btnSubmit,
@@ -107,16 +107,16 @@ namespace InsuranceBrowser
             this.btnRefresh.Text = "刷新";
             this.btnRefresh.Click += new System.EventHandler(this.btnRefresh_Click);
             // 
-            // btnGoHmoe
+            // btnGoHome
             // 
-            this.btnGoHmoe.BackgroundImage = global::InsuranceBrowser.Properties.Resources.home;
-            this.btnGoHmoe.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
-            this.btnGoHmoe.ImageTransparentColor = System.Drawing.Color.Magenta;
-            this.btnGoHmoe.Margin = new System.Windows.Forms.Padding(0, 1, 12, 2);
-            this.btnGoHmoe.Name = "btnGoHmoe";
-            this.btnGoHmoe.Size = new System.Drawing.Size(23, 33);
-            this.btnGoHmoe.Text = "保险公司主页";
-            this.btnGoHmoe.Click += new System.EventHandler(this.btnGoHmoe_Click);
+            this.btnGoHome.BackgroundImage = global::InsuranceBrowser.Properties.Resources.home;
+            this.btnGoHome.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
+            this.btnGoHome.ImageTransparentColor = System.Drawing.Color.Magenta;
+            this.btnGoHome.Margin = new System.Windows.Forms.Padding(0, 1, 12, 2);
+            this.btnGoHome.Name = "btnGoHome";
+            this.btnGoHome.Size = new System.Drawing.Size(23, 33);
+            this.btnGoHome.Text = "保险公司主页";
+            this.btnGoHome.Click += new System.EventHandler(this.btnGoHome_Click);
             // 
             // lbCompAndChannel
             // 
@@ -246,8 +246,8 @@ namespace InsuranceBrowser
             this.btnRestoreConfig,
             this.btnInternetOption,
             this.btnRunScript,
-            this.testToolStripMenuItem,
-            this.test2ToolStripMenuItem});
+            this.catchPolicyToolStripMenuItem,
+            this.taskToolStripMenuItem});
             this.btnMenu.Image = global::InsuranceBrowser.Properties.Resources.menu;
             this.btnMenu.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.btnMenu.Margin = new System.Windows.Forms.Padding(10, 1, 12, 2);
@@ -285,21 +285,21 @@ namespace InsuranceBrowser
             this.btnRunScript.Visible = false;
             this.btnRunScript.Click += new System.EventHandler(this.btnRunScript_Click);
             // 
-            // testToolStripMenuItem
+            // catchPolicyToolStripMenuItem
             // 
-            this.testToolStripMenuItem.Name = "testToolStripMenuItem";
-            this.testToolStripMenuItem.Size = new System.Drawing.Size(152, 22);
-            this.testToolStripMenuItem.Text = "抓单中心";
-            this.testToolStripMenuItem.Visible = false;
-            this.testToolStripMenuItem.Click += new System.EventHandler(this.testToolStripMenuItem_Click);
+            this.catchPolicyToolStripMenuItem.Name = "catchPolicyToolStripMenuItem";
+            this.catchPolicyToolStripMenuItem.Size = new System.Drawing.Size(152, 22);
+            this.catchPolicyToolStripMenuItem.Text = "抓单中心";
+            this.catchPolicyToolStripMenuItem.Visible = false;
+            this.catchPolicyToolStripMenuItem.Click += new System.EventHandler(this.catchPolicyToolStripMenuItem_Click);
             // 
-            // test2ToolStripMenuItem
+            // taskToolStripMenuItem
             // 
-            this.test2ToolStripMenuItem.Name = "test2ToolStripMenuItem";
-            this.test2ToolStripMenuItem.Size = new System.Drawing.Size(152, 22);
-            this.test2ToolStripMenuItem.Text = "任务中心";
-            this.test2ToolStripMenuItem.Visible = false;
-            this.test2ToolStripMenuItem.Click += new System.EventHandler(this.test2ToolStripMenuItem_Click);
+            this.taskToolStripMenuItem.Name = "taskToolStripMenuItem";
+            this.taskToolStripMenuItem.Size = new System.Drawing.Size(152, 22);
+            this.taskToolStripMenuItem.Text = "任务中心";
+            this.taskToolStripMenuItem.Visible = false;
+            this.taskToolStripMenuItem.Click += new System.EventHandler(this.taskToolStripMenuItem_Click);
             // 
             // dockPanel
             // 
@@ -350,7 +350,7 @@ namespace InsuranceBrowser
         private System.Windows.Forms.ToolStripButton btnForward;
         private System.Windows.Forms.ToolStripButton btnRefresh;
         private System.Windows.Forms.ToolStripLabel lbCompAndChannel;
-        private System.Windows.Forms.ToolStripButton btnGoHmoe;
+        private System.Windows.Forms.ToolStripButton btnGoHome;
         private System.Windows.Forms.ToolStripButton btnMng;
         private System.Windows.Forms.ToolStripDropDownButton btnMenu;
         private System.Windows.Forms.ToolStripMenuItem btnClearHistory;
@@ -360,8 +360,8 @@ namespace InsuranceBrowser
         private System.Windows.Forms.ToolStripMenuItem btnRunScript;
         private WeifenLuo.WinFormsUI.Docking.VS2013LightTheme vS2013LightTheme;
         public WeifenLuo.WinFormsUI.Docking.DockPanel dockPanel;
-        private System.Windows.Forms.ToolStripMenuItem testToolStripMenuItem;
-        private System.Windows.Forms.ToolStripMenuItem test2ToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem catchPolicyToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem taskToolStripMenuItem;
         private System.Windows.Forms.ToolStripButton btnTask;
     }
 }

@@ -203,18 +203,18 @@ namespace InsuranceBrowser
 
             // lbSplit takes the width left over after every other item, so the items after it are
             // pushed to the right edge. For a 909 px strip with 700 px of items, it is 208 px.
-            int a1 = this.panelTop.Width - allItemsWidth - 1;
+            int splitWidth = this.panelTop.Width - allItemsWidth - 1;
 
             // A hidden btnSubmitAll still counted in the sum above, so its width is given back to
             // the spacer.
             if (!btnSubmitAll.Visible)
             {
-                a1 = a1 + btnSubmitAll.Width + btnSubmitAll.Margin.Horizontal;
+                splitWidth = splitWidth + btnSubmitAll.Width + btnSubmitAll.Margin.Horizontal;
             }
 
-            if (a1 >= 0)
+            if (splitWidth >= 0)
             {
-                lbSplit.Width = a1;
+                lbSplit.Width = splitWidth;
             }
             else
             {
@@ -260,7 +260,7 @@ namespace InsuranceBrowser
             }
         }
 
-        private void btnGoHmoe_Click(object sender, EventArgs e)
+        private void btnGoHome_Click(object sender, EventArgs e)
         {
             if (this.ActiveMdiChild == null)
                 return;
@@ -312,7 +312,7 @@ namespace InsuranceBrowser
         private void btnHelp_Click(object sender, EventArgs e)
         {
             HelpWin frm = new HelpWin();
-            var result = frm.ShowDialog();
+            frm.ShowDialog();
         }
 
         private void btnClearHistory_Click(object sender, EventArgs e)
@@ -335,10 +335,10 @@ namespace InsuranceBrowser
 
         private void btnInternetOption_Click(object sender, EventArgs e)
         {
-            Process lp = new Process();
-            lp.StartInfo = new ProcessStartInfo("rundll32.exe", "shell32.dll,Control_RunDLL   inetcpl.cpl");
-            lp.Start();
-            lp.Dispose();
+            Process process = new Process();
+            process.StartInfo = new ProcessStartInfo("rundll32.exe", "shell32.dll,Control_RunDLL   inetcpl.cpl");
+            process.Start();
+            process.Dispose();
         }
 
         private void btnRunScript_Click(object sender, EventArgs e)
@@ -476,15 +476,12 @@ namespace InsuranceBrowser
                 // dwData holds; any other payload must carry dwData 20171201 to reach the task
                 // centre. A message matching neither, or arriving with no InsuranceAppForm open,
                 // is dropped without effect.
-                case 0x4A:     // WM_COPYDATA
+                case WindowsApi.WM_COPYDATA:
 
-                    WindowsApi.COPYDATASTRUCT lParam;
-                    lParam = new WindowsApi.COPYDATASTRUCT();
-                    Type myType = lParam.GetType();
                     // The payload is copied out of lParam into a managed struct. lpData is read as
                     // a string, so the sender must pass a null-terminated string in the encoding
                     // the struct declares.
-                    lParam = (WindowsApi.COPYDATASTRUCT)m.GetLParam(myType);
+                    WindowsApi.COPYDATASTRUCT lParam = (WindowsApi.COPYDATASTRUCT)m.GetLParam(typeof(WindowsApi.COPYDATASTRUCT));
 
                     if (lParam.lpData == "gotoInsCenter")
                     {
@@ -504,7 +501,7 @@ namespace InsuranceBrowser
                         {
                             if (form is InsuranceAppForm)
                             {
-                                ((InsuranceAppForm)form).GotoTastCenter(lParam.lpData);
+                                ((InsuranceAppForm)form).GotoTaskCenter(lParam.lpData);
                                 return;
                             }
                         }
@@ -552,17 +549,17 @@ namespace InsuranceBrowser
                 // SendMessage blocks until the target window has handled the message. When the
                 // target is this window, DefWndProc above receives the message and switches to the
                 // insurance centre.
-                WindowsApi.SendMessage((int)handle, 0x4A, 0, ref data);
+                WindowsApi.SendMessage((int)handle, WindowsApi.WM_COPYDATA, 0, ref data);
             }
         }
 
-        private void testToolStripMenuItem_Click(object sender, EventArgs e)
+        private void catchPolicyToolStripMenuItem_Click(object sender, EventArgs e)
         {
             new CatchPolicyForm().Show(dockPanel);
         }
 
         TaskForm taskForm;
-        private void test2ToolStripMenuItem_Click(object sender, EventArgs e)
+        private void taskToolStripMenuItem_Click(object sender, EventArgs e)
         {
             TaskForm frm = new TaskForm();
             frm.Show(dockPanel);
