@@ -211,7 +211,7 @@ namespace InsuranceBrowser.Tests
         }
 
         [Fact]
-        public void Job17_SignIn() => Ui.Run(() =>
+        public void PortalSignIn() => Ui.Run(() =>
         {
             var portal = new Portal();
             CatchPolicyForm form = Open("zbtf", false, FakeClient.Insurer(1, "zbtf", FakeClient.Detail("u1", "zbtf", "a1"), FakeClient.Detail("u2", "zbtf", null)),
@@ -269,7 +269,7 @@ namespace InsuranceBrowser.Tests
         });
 
         [Fact]
-        public void Job18_Query() => Ui.Run(() =>
+        public void Query() => Ui.Run(() =>
         {
             var portal = new Portal("P1|京A11111|李四|0", "P2|京A11111|李四|1", "P3|京A22222|李四|0", "P4|京B33333|李四|0", "P5|京A44444|王五|0");
             CatchPolicyForm form = SignIn(portal);
@@ -334,7 +334,7 @@ namespace InsuranceBrowser.Tests
         }
 
         [Fact]
-        public void Job19_Import() => Ui.Run(() =>
+        public void ImportPolicyNumbers() => Ui.Run(() =>
         {
             var portal = new Portal("P1|京A1|李四|0", "P2|京A2|李四|1");
             World.OnSoap(call => Tuple.Create(1, "ok"));
@@ -371,7 +371,7 @@ namespace InsuranceBrowser.Tests
         });
 
         [Fact]
-        public void Job20_Uploads() => Ui.Run(() =>
+        public void Uploads() => Ui.Run(() =>
         {
             var portal = new Portal("P1|京A1|李四|0", "P2|京A1|李四|1", "P3|京B2|王五|0");
             World.OnSoap(call => Field(call.Args[0], "policyNo") == "P3" ? Tuple.Create(0, "保单已存在") : Tuple.Create(1, "已保存"));

@@ -89,7 +89,7 @@ namespace InsuranceBrowser.Tests
         }
 
         [Fact]
-        public void Job23_ToolbarInIE() => Ui.Run(() =>
+        public void ToolbarInIE() => Ui.Run(() =>
         {
             Chosen();
             TestServer.World.OnSoap(call => Tuple.Create(1, "已保存 " + Field(call.Args[0], "baoDanNo")));

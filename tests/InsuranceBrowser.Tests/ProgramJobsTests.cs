@@ -71,7 +71,7 @@ namespace InsuranceBrowser.Tests
         private static FakeClient Client => FakeClient.Instance;
 
         [Fact]
-        public void Job01_StartSignedIn() => Ui.Run(() =>
+        public void StartSignedIn() => Ui.Run(() =>
         {
             Client.SignIn("pa");
             MainForm main = App.StartMain();
@@ -92,7 +92,7 @@ namespace InsuranceBrowser.Tests
         });
 
         [Fact]
-        public void Job02_StartWithCompany() => Ui.Run(() =>
+        public void StartWithCompany() => Ui.Run(() =>
         {
             Client.SignIn("pa");
             var comp = new InsCompInfo { CompId = 1, CompName = "保险1", ChannelName = "渠道1", ClientCode = "pa", CompUrl = App.Site("pa") + "login", Proxy = "127.0.0.1:" + Vpn.Port };
@@ -108,7 +108,7 @@ namespace InsuranceBrowser.Tests
         });
 
         [Fact]
-        public void Job03_OpenInsurerFromPortal() => Ui.Run(() =>
+        public void OpenInsurerFromPortal() => Ui.Run(() =>
         {
             Client.SignIn("pa", "lb");
             World.OnHtml(App.Site("pa"), "<html><head><title>平安</title></head></html>");
@@ -126,7 +126,7 @@ namespace InsuranceBrowser.Tests
         });
 
         [Fact]
-        public void Job04_PortalRightMenuDefaults() => Ui.Run(() =>
+        public void PortalRightMenuDefaults() => Ui.Run(() =>
         {
             Client.SignIn("pa");
             App.StartMain();
@@ -155,7 +155,7 @@ namespace InsuranceBrowser.Tests
         }
 
         [Fact]
-        public void Job05_PortalSignOnToken() => Ui.Run(() =>
+        public void PortalSignOnToken() => Ui.Run(() =>
         {
             Client.SignIn("pa");
             App.StartMain();
@@ -171,7 +171,7 @@ namespace InsuranceBrowser.Tests
         });
 
         [Fact]
-        public void Job06_BrowseInsurerTab() => Ui.Run(() =>
+        public void BrowseInsurerTab() => Ui.Run(() =>
         {
             Client.SignIn("pa");
             string home = App.Site("pa") + "login?u=u1", next = App.Site("pa") + "page2";
@@ -208,7 +208,7 @@ namespace InsuranceBrowser.Tests
         });
 
         [Fact]
-        public void Job07_SignInFilledOnLoginPage() => Ui.Run(() =>
+        public void SignInFilledOnLoginPage() => Ui.Run(() =>
         {
             Client.SignIn("pa");
             World.OnHtml(App.Site("pa"), "<html><body><form><input type=\"text\" id=\"username\" name=\"username\">"
@@ -234,7 +234,7 @@ namespace InsuranceBrowser.Tests
         }
 
         [Fact]
-        public void Job08_UploadPolicyOnScreen() => Ui.Run(() =>
+        public void UploadPolicyOnScreen() => Ui.Run(() =>
         {
             Client.SignIn("pa");
             World.OnHtml(App.Site("pa"), App.PolicyPage);
@@ -255,7 +255,7 @@ namespace InsuranceBrowser.Tests
         });
 
         [Fact]
-        public void Job09_CoInsuranceUpload() => Ui.Run(() =>
+        public void CoInsuranceUpload() => Ui.Run(() =>
         {
             Client.SignIn("pa");
             World.OnHtml(App.Site("pa"), "<html><body><p>商业险</p><input id=\"baoDanNo_0\" value=\"SY01\"><input id=\"carNo_0\" value=\"京B1\">"
@@ -274,7 +274,7 @@ namespace InsuranceBrowser.Tests
         });
 
         [Fact]
-        public void Job10_BatchUpload() => Ui.Run(() =>
+        public void BatchUpload() => Ui.Run(() =>
         {
             Client.SignIn("pa");
             World.OnSoap(call => Tuple.Create(1, "补传成功"));
@@ -302,7 +302,7 @@ namespace InsuranceBrowser.Tests
         });
 
         [Fact]
-        public void Job11_TaskCentre() => Ui.Run(() =>
+        public void TaskCentre() => Ui.Run(() =>
         {
             Client.SignIn("pa");
             World.On("http://uat.quote-platform.example/bxtx_manage_v3/v3/queryUserToDoTask.do", r => Reply.Text(
@@ -360,7 +360,7 @@ namespace InsuranceBrowser.Tests
         });
 
         [Fact]
-        public void Job12_Help() => Ui.Run(() =>
+        public void Help() => Ui.Run(() =>
         {
             Client.SignIn("pa");
             MainForm main = App.StartMain();
@@ -378,7 +378,7 @@ namespace InsuranceBrowser.Tests
         });
 
         [Fact]
-        public void Job13_AccountManagement() => Ui.Run(() =>
+        public void AccountManagement() => Ui.Run(() =>
         {
             Client.SignIn("pa");
             World.OnHtml(App.Site("pa"), App.PolicyPage);
@@ -404,7 +404,7 @@ namespace InsuranceBrowser.Tests
         });
 
         [Fact]
-        public void Job14_ClearDefaults() => Ui.Run(() =>
+        public void ClearDefaults() => Ui.Run(() =>
         {
             Client.SignIn("pa");
             var config = new DefaultConfig("m007");
@@ -432,7 +432,7 @@ namespace InsuranceBrowser.Tests
         });
 
         [Fact]
-        public void Job15_BackToInsuranceCentreAndTaskJump() => Ui.Run(() =>
+        public void BackToInsuranceCentreAndTaskJump() => Ui.Run(() =>
         {
             Client.SignIn("pa");
             World.OnHtml(App.Site("pa"), App.PolicyPage);
@@ -462,7 +462,7 @@ namespace InsuranceBrowser.Tests
         });
 
         [Fact]
-        public void Job16_ExitAsksThenTellsClient() => Ui.Run(() =>
+        public void ExitAsksThenTellsClient() => Ui.Run(() =>
         {
             Client.SignIn("pa");
             MainForm main = App.StartMain();
@@ -495,7 +495,7 @@ namespace InsuranceBrowser.Tests
         });
 
         [Fact]
-        public void Job21_PortalKeys() => Ui.Run(() =>
+        public void PortalKeys() => Ui.Run(() =>
         {
             Client.SignIn("pa");
             Client.Settings.IsTest = true;
@@ -512,7 +512,7 @@ namespace InsuranceBrowser.Tests
         });
 
         [Fact]
-        public void Job22_DownloadSaved() => Ui.Run(() =>
+        public void DownloadSaved() => Ui.Run(() =>
         {
             Client.SignIn("pa");
             string name = "policy-" + Guid.NewGuid().ToString("N") + ".xls";
