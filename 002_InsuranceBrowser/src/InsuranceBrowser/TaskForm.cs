@@ -120,7 +120,7 @@ namespace InsuranceBrowser
             foreach (var item in panel1.Controls.Cast<Control>().ToArray())
             {
                 (item as PictureBox)?.Image?.Dispose();
-                ((Control)item).Dispose();
+                item.Dispose();
             }
             panel1.Controls.Clear();
             panel1.Refresh();
@@ -130,23 +130,23 @@ namespace InsuranceBrowser
             foreach (string url in taskInfoList[rowIndex].fileUrls)
             {
                 img = Image.FromStream(httpClient.GetAsync(url).Result.Content.ReadAsStreamAsync().Result);
-                PictureBox bb = new PictureBox();
-                bb.SizeMode = PictureBoxSizeMode.Zoom;
-                bb.Image = img;
-                bb.Location = new System.Drawing.Point(y, y);
-                bb.Width = 300;
+                PictureBox pic = new PictureBox();
+                pic.SizeMode = PictureBoxSizeMode.Zoom;
+                pic.Image = img;
+                pic.Location = new System.Drawing.Point(y, y);
+                pic.Width = 300;
                 // Width is fixed at 300 and height keeps the aspect ratio; an 800x600 image gives
                 // 300x225.
-                bb.Height = (int)(300.0 * img.Height / img.Width);
-                panel1.Controls.Add(bb);
-                bb.BringToFront();
-                bb.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
-                bb.MouseWheel += new MouseEventHandler(P_MouseWheel);
-                bb.Click += new EventHandler(P_Click);
-                bb.MouseDown += new MouseEventHandler(P_MouseDown);
-                bb.MouseMove += new MouseEventHandler(P_MouseMove);
-                bb.MouseUp += new MouseEventHandler(P_MouseUp);
-                bb.DoubleClick += new EventHandler(P_DoubleClick);
+                pic.Height = (int)(300.0 * img.Height / img.Width);
+                panel1.Controls.Add(pic);
+                pic.BringToFront();
+                pic.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
+                pic.MouseWheel += new MouseEventHandler(P_MouseWheel);
+                pic.Click += new EventHandler(P_Click);
+                pic.MouseDown += new MouseEventHandler(P_MouseDown);
+                pic.MouseMove += new MouseEventHandler(P_MouseMove);
+                pic.MouseUp += new MouseEventHandler(P_MouseUp);
+                pic.DoubleClick += new EventHandler(P_DoubleClick);
                 y += 50;
             }
         }
@@ -208,8 +208,7 @@ namespace InsuranceBrowser
         {
             if (Mousedown)
             {
-                Point currentScreenPos = new Point(Cursor.Position.X, Cursor.Position.Y);
-                currentScreenPos = panel1.PointToClient(currentScreenPos);
+                Point currentScreenPos = panel1.PointToClient(Cursor.Position);
 
                 Control c = sender as Control;
                 // The cursor position is converted to panel coordinates, then the grab offset is
@@ -375,17 +374,17 @@ namespace InsuranceBrowser
 
             string jsFilePath = Application.StartupPath + @"\files\script\";
             //取报价信息要根据不同的页面执行不同脚本
-            string dm = MyApplication.CurInsCompInfo.ClientCode;
+            string clientCode = MyApplication.CurInsCompInfo.ClientCode;
             // The script that reads the quote depends on the insurer page's client code.
-            if (dm == "pa" || dm == "lpa")
+            if (clientCode == "pa" || clientCode == "lpa")
             {
                 jsFilePath += @"pingan.js";
             }
-            else if (dm == "tpy")
+            else if (clientCode == "tpy")
             {
                 jsFilePath += @"taipingyang.js";
             }
-            else if (dm == "zbtf")
+            else if (clientCode == "zbtf")
             {
                 jsFilePath += @"renbao.js";
             }
@@ -417,27 +416,31 @@ namespace InsuranceBrowser
                 return;
             }
 
-        string userId = MyApplication.UserInfo.manId.ToString();
-        string fileIds = remark;
-        // remark must be a JSON object. Its opening brace is dropped so its members follow the
-        // fixed fields. For example, {"price":1} gives ...,"fileIds":[],"price":1}.
-        string jsonParam = "{\"taskId\":\"" + taskInfoList[id].taskId + "\",\"remark\":\"\",\"userId\":\"" + userId + "\",\"fileIds\":[]," + fileIds.TrimStart('{');
-        var postData = new FormUrlEncodedContent(new Dictionary<string, string>()
-        {
-            { "jsonParam", jsonParam },
-            { "manId", userId }
-        });
-        string url = "http://uat.quote-platform.example/bxtx_manage_v3/v3/modifyQuota.do?jsonpCallback=";
-        string result = httpClient.PostAsync(url, postData).Result.Content.ReadAsStringAsync().Result;
-        result = result.TrimStart('(').TrimEnd(')');
-        if (result.StartsWith("{"))
-        {
-            JObject json = JObject.Parse(result);
-            if (json["code"].ToString() == "0")
+            string userId = MyApplication.UserInfo.manId.ToString();
+            // remark must be a JSON object. Its opening brace is dropped so its members follow the
+            // fixed fields. For example, {"price":1} gives ...,"fileIds":[],"price":1}.
+            string jsonParam = "{\"taskId\":\"" + taskInfoList[id].taskId + "\",\"remark\":\"\",\"userId\":\"" + userId + "\",\"fileIds\":[]," + remark.TrimStart('{');
+            var postData = new FormUrlEncodedContent(new Dictionary<string, string>()
             {
-                if (MessageBox.Show(this, "提交报价任务成功! \r\n\r\n是否跳转到 [人工报价] 页面报价?", "提示", System.Windows.Forms.MessageBoxButtons.YesNo) == System.Windows.Forms.DialogResult.Yes)
+                { "jsonParam", jsonParam },
+                { "manId", userId }
+            });
+            string url = "http://uat.quote-platform.example/bxtx_manage_v3/v3/modifyQuota.do?jsonpCallback=";
+            string result = httpClient.PostAsync(url, postData).Result.Content.ReadAsStringAsync().Result;
+            result = result.TrimStart('(').TrimEnd(')');
+            if (result.StartsWith("{"))
+            {
+                JObject json = JObject.Parse(result);
+                if (json["code"].ToString() == "0")
                 {
-                    gotoTaskCenter(taskInfoList[id].taskId);
+                    if (MessageBox.Show(this, "提交报价任务成功! \r\n\r\n是否跳转到 [人工报价] 页面报价?", "提示", System.Windows.Forms.MessageBoxButtons.YesNo) == System.Windows.Forms.DialogResult.Yes)
+                    {
+                        gotoTaskCenter(taskInfoList[id].taskId);
+                    }
+                }
+                else
+                {
+                    MessageBox.Show(this, "提交失败:" + result, "提示");
                 }
             }
             else
@@ -445,62 +448,56 @@ namespace InsuranceBrowser
                 MessageBox.Show(this, "提交失败:" + result, "提示");
             }
         }
-        else
-        {
-            MessageBox.Show(this, "提交失败:" + result, "提示");
-        }
-    }
 
-    /// <summary>
-    /// 转到人工报价, 直接报价
-    /// </summary>
-    /// <param name="taskId"></param>
-    void gotoTaskCenter(string taskId)
-    {
-        // Sends the task id to the window returned by the service. If that window is this form, no
-        // windows are switched.
-        IntPtr h = WcfServer.GetSevice().GetInsuranceBrowserHandle();
-        if (h != IntPtr.Zero)
+        /// <summary>
+        /// 转到人工报价, 直接报价
+        /// </summary>
+        /// <param name="taskId"></param>
+        void gotoTaskCenter(string taskId)
         {
-            if (this.Handle != h)
+            // Sends the task id to the window returned by the service. If that window is this form, no
+            // windows are switched.
+            IntPtr handle = WcfServer.GetSevice().GetInsuranceBrowserHandle();
+            if (handle != IntPtr.Zero)
             {
-                // ShowWindow 2 minimizes this form and 3 maximizes the target.
-                WindowsApi.ShowWindow(this.Handle, 2); //关闭自己
-                WindowsApi.ShowWindow(h, 3); //打开别人
+                if (this.Handle != handle)
+                {
+                    WindowsApi.ShowWindow(this.Handle, WindowsApi.SW_SHOWMINIMIZED); //关闭自己
+                    WindowsApi.ShowWindow(handle, (int)WindowsApi.ShowCommands.SW_SHOWMAXIMIZED); //打开别人
+                }
+                // The byte count uses the system ANSI code page, and one is added for the terminating
+                // null.
+                int len = Encoding.Default.GetBytes(taskId).Length;
+                WindowsApi.COPYDATASTRUCT copyDataStruct;
+                copyDataStruct.dwData = (IntPtr)20171201;
+                copyDataStruct.lpData = taskId;
+                copyDataStruct.cData = len + 1;
+                WindowsApi.SendMessage((int)handle, WindowsApi.WM_COPYDATA, 0, ref copyDataStruct);
             }
-            // The byte count uses the system ANSI code page, and one is added for the terminating
-            // null.
-            int len = Encoding.Default.GetBytes(taskId).Length;
-            WindowsApi.COPYDATASTRUCT cs1;
-            cs1.dwData = (IntPtr)20171201;
-            cs1.lpData = taskId;
-            cs1.cData = len + 1;
-            WindowsApi.SendMessage((int)h, WindowsApi.WM_COPYDATA, 0, ref cs1);
         }
-    }
 
-    /// <summary>
-    /// DoEvents lets the status text paint before submit blocks the UI thread. The text is cleared
-    /// whether or not submit throws.
-    /// </summary>
-    private void table1_CellButtonClicked(object sender, CellButtonEventArgs e)
-    {
-        try
+        /// <summary>
+        /// DoEvents lets the status text paint before submit blocks the UI thread. The text is cleared
+        /// whether or not submit throws.
+        /// </summary>
+        private void table1_CellButtonClicked(object sender, CellButtonEventArgs e)
         {
-            lbState.Text = "正在提交...";
-            Application.DoEvents();
-            submit(int.Parse(table1.TableModel.Rows[e.Row].Cells[0].Text));
+            try
+            {
+                lbState.Text = "正在提交...";
+                Application.DoEvents();
+                submit(int.Parse(table1.TableModel.Rows[e.Row].Cells[0].Text));
+            }
+            catch (System.Exception ex)
+            {
+                MessageBox.Show(this, ex.Message, "提示");
+            }
+            lbState.Text = "";
         }
-        catch (System.Exception ee)
-        {
-            MessageBox.Show(this, ee.Message, "提示");
-        }
-        lbState.Text = "";
-    }
 
-    private void button1_Click(object sender, EventArgs e)
-    {
-        gotoTaskCenter(taskInfoList[0].taskId);
+        private void button1_Click(object sender, EventArgs e)
+        {
+            gotoTaskCenter(taskInfoList[0].taskId);
+        }
     }
-}
 }

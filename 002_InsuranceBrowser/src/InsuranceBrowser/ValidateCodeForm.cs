@@ -38,8 +38,7 @@ namespace InsuranceBrowser
             try
             {
                 System.IO.MemoryStream ms = new System.IO.MemoryStream(imageByte);
-                System.Drawing.Bitmap Temp = new System.Drawing.Bitmap(ms);
-                return Temp;
+                return new System.Drawing.Bitmap(ms);
             }
             catch (System.Exception)
             {
@@ -90,8 +89,8 @@ namespace InsuranceBrowser
 
         private void tbCode_KeyPress(object sender, KeyPressEventArgs e)
         {
-            // Enter (13) submits the same way as the OK button.
-            if (e.KeyChar == (char)13)
+            // Enter submits the same way as the OK button.
+            if (e.KeyChar == (char)Keys.Enter)
                 submit();
         }
 
