@@ -323,7 +323,7 @@ namespace InsuranceBrowser
                         MessageBox.Show(this, "查询异常: \r\n详情: " + ex.Message, "提示");
                     }));
                 }
-                this.tableSiseChange();
+                this.tableSizeChange();
                 this.HideLayer();
             });
             thread.IsBackground = true;
@@ -1112,7 +1112,7 @@ namespace InsuranceBrowser
             // The list handed to catchPolicy holds only the non-blank policy numbers, in sheet
             // order.
             this.catchPolicy.PolicyNoList = list;
-            tableSiseChange();
+            tableSizeChange();
         }
 
 
@@ -1379,7 +1379,7 @@ namespace InsuranceBrowser
             this.plTable.Visible = false;
         }
 
-        private void tableSiseChange()
+        private void tableSizeChange()
         {
             // This is posted with BeginInvoke so worker threads can call it. Nothing happens when
             // the table has no rows.

@@ -58,7 +58,7 @@ namespace InsuranceHelper.CatchPolicy
         private class RbPolicy
         {
             public string policyNo { get; set; }
-            public string insuranceTpye { get; set; }
+            public string insuranceType { get; set; }
         }
 
         bool ICatchPolicy.Login()
@@ -340,7 +340,7 @@ namespace InsuranceHelper.CatchPolicy
                     int index = policyList.Count;
                     item.ID = index.ToString();
                     items.Add(item);
-                    policyList.Add(new RbPolicy { policyNo = item.PolicyNo, insuranceTpye = item.InsuranceType });
+                    policyList.Add(new RbPolicy { policyNo = item.PolicyNo, insuranceType = item.InsuranceType });
                     parentForm.Invoke(new Action(() =>
                     {
                         parentForm.table.TableModel.Rows.Add(new Row(new Cell[]{   new Cell(index + 1){Tag = index},

@@ -19,7 +19,7 @@ namespace InsuranceHelper.CatchPolicy
         private InsCompInfo insCompInfo;
         private InsuranceBrowser.CatchPolicyForm parentForm;
         private System.Collections.Generic.List<string> policyNoList;
-        private List<PolcyItem> policyList;
+        private List<TpyPolicy> policyList;
         private bool isLogined;
         Dictionary<string, string> ICatchPolicy.ComboboxOneList
         {
@@ -55,7 +55,7 @@ namespace InsuranceHelper.CatchPolicy
                 var data = QueryPolicyDetail(id);
                 res.Html = null;
                 res.WebData = data;
-                res.InsuranceType = this.policyList[id].insuranceTpye;
+                res.InsuranceType = this.policyList[id].insuranceType;
             }
             else
             {
@@ -90,11 +90,11 @@ namespace InsuranceHelper.CatchPolicy
             public string agentName { get; set; }
             public string agentCode { get; set; }
         }
-        private class PolcyItem
+        private class TpyPolicy
         {
             public string quotationNo { get; set; }
             public string policyNo { get; set; }
-            public string insuranceTpye { get; set; }
+            public string insuranceType { get; set; }
         }
         HttpClient httpClient;
         private List<TpyRole> tpyRoleList;
@@ -217,7 +217,6 @@ namespace InsuranceHelper.CatchPolicy
             //选择角色
             tpyRoleList = new List<TpyRole>();
             var json = JObject.Parse(quotationPreResult);
-            int k = 0;
             foreach (var quotation in json["result"]["userAuthVos"])
             {
                 foreach (var j in quotation["agentAuthVos"])
@@ -230,7 +229,6 @@ namespace InsuranceHelper.CatchPolicy
                     tpyRole.agentCode = j["agentCode"].ToString();
                     tpyRole.agentName = j["agentName"].ToString();
                     tpyRoleList.Add(tpyRole);
-                    k += 1;
                 }
             }
             return true;
@@ -371,7 +369,7 @@ namespace InsuranceHelper.CatchPolicy
 
         private void Query()
         {
-            policyList = new List<PolcyItem>();
+            policyList = new List<TpyPolicy>();
             queryPolicyList();
         }
         private void queryPolicyList(int page = 1)
@@ -413,21 +411,21 @@ namespace InsuranceHelper.CatchPolicy
             if (json["message"]["code"].ToString() == "success")
             {
                 //将有用的保单号保存在list
-                foreach (var polcy in json["result"])
+                foreach (var policy in json["result"])
                 {
-                    if (polcy["policyNo"] == null)
+                    if (policy["policyNo"] == null)
                     {
                         continue;
                     }
-                    string quotationState = polcy["quotationState"].ToString();
+                    string quotationState = policy["quotationState"].ToString();
                     if (quotationState == "5" || quotationState == "7")
                     {
-                        string policyNo = polcy["policyNo"].ToString();
-                        string licensePlate = polcy["licensePlate"].ToString();
-                        string insurant = polcy["insurant"].ToString();
-                        string recordedDate = polcy["recordedDate"].ToString();
-                        string policyType = polcy["policyType"].ToString();
-                        string quotationNo = polcy["quotationNo"].ToString();
+                        string policyNo = policy["policyNo"].ToString();
+                        string licensePlate = policy["licensePlate"].ToString();
+                        string insurant = policy["insurant"].ToString();
+                        string recordedDate = policy["recordedDate"].ToString();
+                        string policyType = policy["policyType"].ToString();
+                        string quotationNo = policy["quotationNo"].ToString();
                         string type = "未知";
                         if (policyType == "0")
                         {
@@ -445,11 +443,11 @@ namespace InsuranceHelper.CatchPolicy
                                                                                     new Cell(insurant),       new Cell(type),       new Cell(recordedDate),new Cell("上传"){ForeColor = System.Drawing.Color.SteelBlue, Editable = false},new Cell("")}));
                         }));
 
-                        policyList.Add(new PolcyItem()
+                        policyList.Add(new TpyPolicy()
                         {
                             policyNo = policyNo,
                             quotationNo = quotationNo,
-                            insuranceTpye = policyType
+                            insuranceType = policyType
                         });
                     }
                 }
