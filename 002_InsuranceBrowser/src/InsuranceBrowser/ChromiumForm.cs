@@ -121,7 +121,7 @@ namespace InsuranceBrowser
             MainForm mainForm = this.MdiParent as MainForm;
             // Only the active tab drives the shared back/forward buttons, so a load finishing in a
             // background tab does not change them.
-            if (this == ((MainForm)this.MdiParent).ActiveMdiChild)
+            if (this == mainForm.ActiveMdiChild)
             {
                 mainForm.SetButtons(args.CanGoBack, args.CanGoForward);
             }

@@ -159,7 +159,7 @@ namespace InsuranceBrowser
             {
                 if (this.selectWin != null && !this.selectWin.IsDisposed)
                 {
-                    WindowsApi.ShowWindow(this.selectWin.Handle, 1);
+                    WindowsApi.ShowWindow(this.selectWin.Handle, (int)WindowsApi.ShowCommands.SW_SHOWNORMAL);
                     WindowsApi.SetForegroundWindow(selectWin.Handle);
                     return;
                 }
@@ -178,7 +178,7 @@ namespace InsuranceBrowser
 
             if (sub != null && !sub.IsDisposed)
             {
-                WindowsApi.ShowWindow(sub.Handle, 1);
+                WindowsApi.ShowWindow(sub.Handle, (int)WindowsApi.ShowCommands.SW_SHOWNORMAL);
                 return;
             }
 
@@ -204,7 +204,7 @@ namespace InsuranceBrowser
 
             if (sub != null && !sub.IsDisposed)
             {
-                WindowsApi.ShowWindow(sub.Handle, 1);
+                WindowsApi.ShowWindow(sub.Handle, (int)WindowsApi.ShowCommands.SW_SHOWNORMAL);
                 return;
             }
 

@@ -246,7 +246,7 @@ namespace InsuranceBrowser
             if (StartWebOnIEToolBar())
 
                 // After IE starts, the main window is minimized to bring the IE window forward.
-                WindowsApi.ShowWindow(((MainForm)this.MdiParent).Handle, WindowsApi.SW_SHOWMINIMIZED);
+                WindowsApi.ShowWindow(this.MdiParent.Handle, WindowsApi.SW_SHOWMINIMIZED);
         }
         private void menuStartIE_Click(object sender, EventArgs e)
         {

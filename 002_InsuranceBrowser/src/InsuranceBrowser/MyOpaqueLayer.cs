@@ -76,7 +76,7 @@ namespace InsuranceBrowser
             else
             {
                 p = new Pen(BackColor, 0);
-                b = new SolidBrush(BackColor); ;
+                b = new SolidBrush(BackColor);
             }
 
             base.OnPaint(e);
