@@ -45,20 +45,33 @@ namespace InsuranceBrowser.Tests
             // The UI thread makes its own control (WinForms ties it to the thread that creates it)
             // and must not touch Ui's fields before this constructor ends.
             Control control = null;
+            Exception failure = null;
             var errors = Errors;
             var ready = new ManualResetEvent(false);
             var thread = new Thread(() =>
             {
-                Application.ThreadException += (s, e) => { lock (errors) errors.Add(e.Exception); };
-                control = new Control();
-                control.CreateControl();
-                Dialogs.StartWatching();
+                // The test host outlives a thread's unhandled exception, so a failed start is handed
+                // back rather than left for the wait below to hang on.
+                try
+                {
+                    Application.ThreadException += (s, e) => { lock (errors) errors.Add(e.Exception); };
+                    control = new Control();
+                    control.CreateControl();
+                    Dialogs.StartWatching();
+                }
+                catch (Exception e)
+                {
+                    failure = e;
+                }
                 ready.Set();
-                Application.Run();
+                if (failure == null)
+                    Application.Run();
             }) { IsBackground = true, Name = "UI" };
             thread.SetApartmentState(ApartmentState.STA);
             thread.Start();
             ready.WaitOne();
+            if (failure != null)
+                throw new InvalidOperationException("the UI thread did not start", failure);
             invoker = control;
         }
 
