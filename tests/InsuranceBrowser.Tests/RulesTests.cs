@@ -171,7 +171,9 @@ namespace InsuranceBrowser.Tests
                 var task = new TaskForm();
                 task.Show();
                 var label = Priv.Get<Label>(task, "lbState");
-                Ui.Until(() => label.Text != "正在获取信息..." || dialogs.Texts.Count > 0, 3000);
+                // Under Mono the reply can be handled on the loading thread itself (InvokeRequired is
+                // false until the form's handle is made), so the label may change before the message shows.
+                Ui.Until(() => message != null ? dialogs.Texts.Count > 0 : label.Text != "正在获取信息...", 3000);
 
                 Assert.Equal(state, label.Text);
                 Assert.Equal(message == null ? new string[0] : new[] { message }, dialogs.Texts);
