@@ -54,6 +54,9 @@ namespace InsuranceBrowser.Tests
                 // back rather than left for the wait below to hang on.
                 try
                 {
+                    // The X11 driver starts first: started from a control's constructor, Mono fails to
+                    // open the display in a few starts in a hundred ("Could not open display").
+                    _ = Screen.PrimaryScreen.Bounds;
                     Application.ThreadException += (s, e) => { lock (errors) errors.Add(e.Exception); };
                     control = new Control();
                     control.CreateControl();
